@@ -27,7 +27,7 @@ namespace UpdateTORNEVEL3
         private string downver = "0";
         private string FileList = "";
 
-        private string GV_UPGRADE_URL = "https://updates.example/";
+        private string GV_UPGRADE_URL = System.Configuration.ConfigurationManager.AppSettings["GV_UPGRADE_URL"] ?? "https://updates.example/";
 
         public Main(string ConnStr_)
         {
@@ -103,6 +103,7 @@ namespace UpdateTORNEVEL3
                 {
                     FileList = exefile;
                     IsDown = false;
+                    btnUpdate_Click_proc();
                 }
                 else
                 {
