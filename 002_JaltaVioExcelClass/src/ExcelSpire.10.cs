@@ -1,5 +1,4 @@
 using JaltaVio.ExcelClass;
-using JaltaVio.Procs;
 using Spire.Xls;
 using System;
 using System.Collections.Generic;
@@ -360,6 +359,10 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
 
             string title1 = COMP;
+            DepositPageState deposit_page() { return new DepositPageState { cnt = cnt, owner = this, sumcnt = sumcnt, newSheetname = newSheetname, workid_ = workid_, iRow = iRow, title1 = title1, silpay = silpay }; }
+            void proc_head(string sname) { var p = deposit_page(); WriteDepositHeader(ref p); }
+            void proc_detail(DataRow row, int skip) { var p = deposit_page(); CheckDepositPageBreak(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; }
+            void proc_total_bottom_print() { var p = deposit_page(); WriteDepositTotal(ref p); }
 
             newSheetname = Title + "_" + sumcnt.ToString();
 
@@ -458,6 +461,9 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
 
             string title1 = COMP;
+            WorkTitlePageState2 title_page() { return new WorkTitlePageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, newSheetname = newSheetname, workid_ = workid_, iRow = iRow, title1 = title1 }; }
+            void proc_head(string sname) { var p = title_page(); WriteTitleHeader(ref p); }
+            void proc_detail(DataRow row) { var p = title_page(); CheckTitlePageBreak(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; }
 
             newSheetname = Title + "_" + sumcnt.ToString();
 

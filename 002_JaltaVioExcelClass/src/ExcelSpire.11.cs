@@ -1,5 +1,4 @@
 using Spire.Xls;
-using Spire.Xls.Collections;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -40,6 +39,9 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
             string title1 = COMP;
             string newSheetname = Title + "_" + sumcnt.ToString();
+            void SetHyuHeader(string workid, ref int cnt_, ref int iRow_, ref int sumcnt_, ref double tmisudang_, ref string title1_, ref string newSheetname_) { var a = new LeavePageState { cnt = cnt_, owner = this, sumcnt = sumcnt_, newSheetname = newSheetname_, workid_ = workid, iRow = iRow_, title1 = title1_, tmisudang = tmisudang_ }; WriteLeaveHeader(ref a); }
+            void NextHyuPage(DataRow row, string workid, ref int cnt_, ref int iRow_, ref int sumcnt_, ref double tmisudang_, ref string title1_, ref string newSheetname_) { var a = new LeavePageState { cnt = cnt_, owner = this, sumcnt = sumcnt_, newSheetname = newSheetname_, workid_ = workid, iRow = iRow_, title1 = title1_, tmisudang = tmisudang_ }; CheckLeavePageBreak(row, ref a); cnt_ = a.cnt; iRow_ = a.iRow; sumcnt_ = a.sumcnt; newSheetname_ = a.newSheetname; }
+            void WriteHyuTotal(string workid, ref int cnt_, ref int iRow_, ref int sumcnt_, ref double tmisudang_) { var a = new LeavePageState { cnt = cnt_, owner = this, sumcnt = sumcnt_, workid_ = workid, iRow = iRow_, tmisudang = tmisudang_ }; WriteLeaveTotal(ref a); }
 
             SetHyuHeader(workid_, ref cnt, ref iRow, ref sumcnt, ref tmisudang, ref title1, ref newSheetname);
             // With no result table, no copy sheet is added. The total and footer below are then

@@ -58,6 +58,7 @@ namespace JaltaVio.ExcelClass
             string kisu1 = "제 " + FKisu + "(당) 기";
             string kisu2 = "제 " + JKisu + "(전) 기";
             string newSheetname = Title + "_" + FKisu + "_" + sumcnt;
+            void CheckPageBS(DataRow r) { NextPageByKisu2(r, ref sumcnt, ref title1, ref title2, ref kisu1, ref kisu2, ref cnt, ref iRow, ref newSheetname); }
 
             if (ds.Tables.Count > 0)
             {
@@ -174,6 +175,7 @@ namespace JaltaVio.ExcelClass
             string title1 = "기간 : " + Fdate + " 부터 " + Sdate + " 까지";
             double m_acctot = 0;
             string newSheetname = Title + "_" + FKisu + "_" + sumcnt;
+            void CheckPageGL(DataRow r) { NextPageByAccount(r, ref sumcnt, ref cntw, ref title1, ref cnt, ref iRow, ref newSheetname); }
 
 
             if (ds.Tables.Count > 0)
@@ -300,6 +302,7 @@ namespace JaltaVio.ExcelClass
             double alltotcr = 0;
 
             string newSheetname = Title + "_" + sumcnt;
+            void CheckPageCash() { NextPageByTitle(ref sumcnt, ref cntw, ref title1, ref cnt, ref iRow, ref newSheetname); }
            
             if (ds.Tables.Count > 0)
             {
@@ -513,6 +516,7 @@ namespace JaltaVio.ExcelClass
             double alltotw = 0;
             double alltotv = 0;
             string newSheetname = Title + "_" + sumcnt;
+            void CheckPageVat() { NextPageByTitle2(ref sumcnt, ref cntw, ref title1, ref cnt, ref iRow, ref newSheetname); }
 
             if (ds.Tables.Count > 0)
             {

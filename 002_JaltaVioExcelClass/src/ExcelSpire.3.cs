@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Data;
 
-using JaltaVio.DataModule;
 using Spire.Xls;
-using JaltaVio.PDF;
 using System.Drawing;
 
 namespace JaltaVio.ExcelClass
@@ -154,6 +152,8 @@ namespace JaltaVio.ExcelClass
             string newSheetname = "";
             string accnm = "";
             string[] words2 = null;
+            void print_head(DataRow r) { SetSlipHeader(r, ref sumcnt, ref accnm, ref words2, ref cnt, ref newSheetname); }
+            void print_headitem(DataRow r, int tag) { NextSlipPage(r, tag, ref sumcnt, ref accnm, ref words2, ref cnt, ref iRow, ref newSheetname); }
             Spire.Xls.CellRange range;
 
             if (ds.Tables.Count > 0)
@@ -389,6 +389,7 @@ namespace JaltaVio.ExcelClass
         Spire.Xls.CellRange xlsrange;
 
         string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
+        void print_headitem_cust(DataRow r) { NextPageWithTitles(r, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname); }
 
         if (ds.Tables.Count > 0)
         {
@@ -510,6 +511,7 @@ namespace JaltaVio.ExcelClass
 
         Spire.Xls.CellRange xlsrange;
         string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
+        void print_headitem_jepum(DataRow r) { NextPageWithTitles2(r, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname); }
 
         if (ds.Tables.Count > 0)
         {

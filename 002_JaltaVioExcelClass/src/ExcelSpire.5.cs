@@ -3,18 +3,12 @@ using System.Collections.Generic;
 using System.Data;
 using Spire.Xls;
 using System.Data.SqlClient;
-using Spire.Xls.Core.Spreadsheet.PageSetup;
 using Spire.Pdf;
 using System.Runtime.InteropServices;
 using System.Diagnostics.Eventing.Reader;
 using System.Windows.Forms;
 using iTextSharp.text.pdf;
-using DevExpress.XtraPrinting;
 using DevExpress.XtraPdfViewer;
-using DevExpress.XtraReports.Design.Commands;
-using DevExpress.XtraReports.UI;
-using System.Data.OleDb;
-using DevExpress.Spreadsheet.Export;
 using System.Security.Cryptography.Xml;
 
 namespace JaltaVio.ExcelClass
@@ -55,6 +49,7 @@ namespace JaltaVio.ExcelClass
 
             // This report puts all rows on a single sheet, so sumcnt stays 1.
             string newSheetname = Title + "_" + workid_+ "_" + sumcnt.ToString();
+            void setheaderPrt(string sname, int row) { double tot1 = 0; string title2 = ""; NextCardPage(ref tot1, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
 
@@ -133,7 +128,7 @@ namespace JaltaVio.ExcelClass
             // Unused template rows up to skiprow + 8 are deleted so the footer follows the total
             // row directly.
             var range = sheet.Range["A" + iRow.ToString() + ":AD" + (skiprow + 8).ToString()];
-            sheet.DeleteRange(range, DeleteOption.moveCellsUp);
+            sheet.DeleteRange(range, DeleteOption.MoveUp);
             add_Footer(sumcnt);
             if (pdf__.Equals("PDF"))
             {
@@ -216,6 +211,7 @@ namespace JaltaVio.ExcelClass
             // This name is used only before the first product starts. It is replaced when the
             // first row triggers a product break.
             string newSheetname = Title + "_" + sumcnt.ToString();
+            void setheaderPrt2(string sname, int row) { double tot1 = 0, tot2 = 0; string title2 = "", kewytitle = ""; NextTaxExemptPage(ref tot1, ref tot2, ref sumcnt, ref cntw, ref title1, ref title2, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dt in ds.Tables[0].Rows)
@@ -287,7 +283,7 @@ namespace JaltaVio.ExcelClass
                                 // removed. This leaves no blank template lines before the footer.
                                 // The data on the sheet must end above that bound.
                                 var range_3 = sheet.Range["A" + (iRow).ToString() + ":AF" + (skiprow + 5).ToString()];
-                                sheet.DeleteRange(range_3, DeleteOption.moveCellsUp);
+                                sheet.DeleteRange(range_3, DeleteOption.MoveUp);
                                 add_Footer2(sumcnt);
                                 
                                 setheaderPrt2(newSheetname, iRow);
@@ -497,7 +493,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(range_Sum3, "1");
             iRow = iRow + 1;
             var range_2 = sheet.Range["A" + (iRow).ToString() + ":AF" + (skiprow + 5).ToString()];
-            sheet.DeleteRange(range_2, DeleteOption.moveCellsUp);
+            sheet.DeleteRange(range_2, DeleteOption.MoveUp);
             add_Footer2(sumcnt);
 
             if (pdf__.Equals("PDF"))

@@ -1,7 +1,5 @@
 using Spire.Xls;
 using Spire.Xls.Core.Spreadsheet;
-using Spire.Xls.Core.Spreadsheet.Charts;
-using Spire.Xls.Core.Spreadsheet.Styles;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -384,6 +382,7 @@ namespace JaltaVio.ExcelClass
             string QIYW = "";
             title1 = "기간 : " + Fdate + " 부터 " + Sdate + " 까지";
 
+            void list_heaer(string month) { var p = new WeeklyTitlePageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1 }; bj(ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
             if (ds.Tables.Count > 0)
             {
 
@@ -501,7 +500,7 @@ namespace JaltaVio.ExcelClass
             // Template rows from the first unused row down to skiprow + 6 are removed and later
             // content shifts up, so the page ends right after the running total.
             CellRange Cells9 = sheet.Range["A" + iRow.ToString() + ":" + "G" + (skiprow + 6).ToString()];
-            sheet.DeleteRange(Cells9,DeleteOption.ShiftCellsUp);
+            sheet.DeleteRange(Cells9,DeleteOption.MoveUp);
             add_Footer(sumcnt);
 
             if (pdf__.Equals("PDF"))
@@ -567,6 +566,11 @@ namespace JaltaVio.ExcelClass
 
             newSheetname = Title + "_" + sumcnt.ToString();
             string FKisuNext2 = "";
+            void TOT(int step) { var p = new LedgerPageState { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext2 }; if (step == 0) bk("", ref p); else if (step == 1) bm("", ref p); else if (step == 2) bl("", ref p); else bo("", ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
+            void list_heaer(string tag, int row) { TOT(0); }
+            void TOT1(string tag, int row, ref double debit, ref double credit) { TOT(1); }
+            void TOT2(string tag, int row, double debit, double credit, double balance) { TOT(2); }
+            void TOT3(string tag, int row, double debit, double credit, double balance) { TOT(3); }
             
             if (ds.Tables.Count > 0)
             {
@@ -676,7 +680,7 @@ namespace JaltaVio.ExcelClass
             // Leftover template rows from iRow down to skiprow + 6 are removed by shifting the
             // cells below them up.
             CellRange Cells9 = sheet.Range["A" + iRow.ToString() + ":" + "F" + (skiprow + 6).ToString()];
-            sheet.DeleteRange(Cells9, DeleteOption.ShiftCellsUp);
+            sheet.DeleteRange(Cells9, DeleteOption.MoveUp);
             add_Footer(sumcnt);
 
             if (pdf__.Equals("PDF"))

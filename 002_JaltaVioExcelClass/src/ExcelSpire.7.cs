@@ -1,6 +1,5 @@
 using Spire.Pdf;
 using Spire.Xls;
-using Spire.Xls.Core.Spreadsheet.Collections;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +8,6 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using View_RPT;
 
 namespace JaltaVio.ExcelClass
 {
@@ -33,6 +31,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();    // 일단위 pdf 파일에 저장 삭제
             string newSheetname = ""; string accnm = ""; string slipnum = "";
             slipnum = workid_;
+            void br(DataRow row) { var p = new SlipPageState { cnt = cnt, owner = this, newSheetname = newSheetname, accnm = accnm, sumcnt = sumcnt, iRow = iRow, slipnum = slipnum, totkum = totkum, totvat = totvat }; this.br(row, ref p); cnt = p.cnt; newSheetname = p.newSheetname; sumcnt = p.sumcnt; iRow = p.iRow; totkum = p.totkum; totvat = p.totvat; }
 
 
             // Each item line is written twice, at iRow and again at iRow + 31, because the
@@ -189,6 +188,9 @@ namespace JaltaVio.ExcelClass
             string title1 = "업 체 명 :";
             string title2 = "거래기간 : " + Fdate + " 부터 " + Sdate + " 까지";
             string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
+            void geore_page(int tag, bool check) { var p = new FourTotalPageState { cnt = cnt, owner = this, tot1 = tot1, tot2 = tot2, tot3 = tot3, tot4 = tot4, cnt11 = cnt11, tot11 = tot11, sumcnt = sumcnt, newSheetname = newSheetname, workid_ = workid_, iRow = iRow, title1 = title1, title2 = title2 }; if (check) this.bs(ref p); else this.bt(tag, ref p); cnt = p.cnt; tot1 = p.tot1; tot2 = p.tot2; tot3 = p.tot3; tot4 = p.tot4; cnt11 = p.cnt11; tot11 = p.tot11; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
+            void bt(int tag) { geore_page(tag, false); }
+            void bs() { geore_page(0, true); }
 
             if (ds.Tables.Count > 0)
             {
@@ -322,6 +324,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();    // 일단위 pdf 파일에 저장 삭제
             string newSheetname = Title;
             double tot1 = 0, tot2 = 0, tot3 = 0, tot4 = 0;
+            void bu(DataRow row) { var p = new WorkPageState3 { cnt = cnt, owner = this, sumcnt = sumcnt, newSheetname = newSheetname, iRow = iRow, workid_ = workid_ }; this.bu(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
             if (ds.Tables.Count > 0)
             {
                 sheet.Range[2, 1].Text = "거래일자: " + Fdate + "~" + Sdate;
@@ -404,6 +407,11 @@ namespace JaltaVio.ExcelClass
             double rem = 0, mondebit = 0, monCredit = 0, totdebit = 0, totCredit = 0;
             string newSheetname = Title + "_" + sumcnt.ToString();
             string FKisuNext = "";
+            void cust_page(string tag, int step) { var p = new LedgerPageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext }; if (step == 0) this.bv(tag, ref p); else if (step == 1) this.bw(tag, ref p); else if (step == 2) this.bx(tag, ref p); else this.ca(tag, ref p); cnt = p.cnt; sumcnt = p.sumcnt; cntw = p.cntw; newSheetname = p.newSheetname; iRow = p.iRow; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
+            void bv(string tag) { cust_page(tag, 0); }
+            void bw(string tag) { cust_page(tag, 1); }
+            void bx(string tag) { cust_page(tag, 2); }
+            void ca(string tag) { cust_page(tag, 3); }
 
             if (ds.Tables.Count > 0)
             {

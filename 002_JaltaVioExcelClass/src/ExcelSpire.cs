@@ -1,7 +1,4 @@
-using DevExpress.Pdf;
 using JaltaVio;
-using JaltaVio.CLS;
-using JaltaVio.repexe;
 using Spire.Xls;
 using Spire.Xls.Core.Spreadsheet;
 using System;
@@ -160,6 +157,17 @@ namespace JaltaVio.ExcelClass
         }
 
         /// <summary>
+        /// Restores the format of row rowindex, columns col_start to col_end, from the same row of
+        /// the workbook's sheet sheet_num (counted from 1), and sets the row to rowheight points.
+        /// </summary>
+        void copyRow_sheet2(int col_start, int col_end, int sheet_num, int rowindex, double rowheight)
+        {
+            Worksheet source = workbook.Worksheets[sheet_num - 1];
+            sheet.Copy(source.Range[rowindex, col_start, rowindex, col_end], sheet.Range[rowindex, col_start, rowindex, col_end], true);
+            sheet.SetRowHeight(rowindex, rowheight);
+        }
+
+        /// <summary>
         /// Only in PDF mode. The first document collects the pages of the others in list order and
         /// is saved to pFile_. Every document is then closed and the stream list emptied, so the
         /// next report starts with no leftover pages.
@@ -306,6 +314,7 @@ namespace JaltaVio.ExcelClass
 
             int sumcnt = 1;
             string newSheetname = "";
+            void mtitle_daymon(DataRow r) { double tmisudang = 0; string title1 = ""; NextPageByWorkId(r, ref sumcnt, ref tmisudang, ref title1, workid_, ref cnt, ref iRow, ref newSheetname); }
             sDayPdf.Clear();
             if (ds.Tables.Count > 0)
             {
@@ -390,6 +399,7 @@ namespace JaltaVio.ExcelClass
 
             int sumcnt = 1;
             string newSheetname = "";
+            void mtitle_daymon(DataRow r) { double tmisudang = 0; string title1 = ""; NextPageByWorkId2(r, ref sumcnt, ref tmisudang, ref title1, workid_, ref cnt, ref iRow, ref newSheetname); }
             sDayPdf.Clear();
 
             con.Fdate = workid_;
@@ -506,6 +516,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
             // The period heading is built from FKisu, Fdate and Sdate.
             string title1 = "제 " + FKisu + " 기 " + Fdate + " 부터 " + Sdate + " 까지";
+            void mtitle_ts(DataRow r) { double tmisudang = 0; NextPageByDate(r, ref sumcnt, ref tmisudang, ref title1, ref cnt, ref iRow, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
                 ((XlsRange)sheet.Range[2, 1]).Text = title1;
@@ -608,6 +619,7 @@ namespace JaltaVio.ExcelClass
             string title2 = "제 " + JKisu + " 기 " + CfgJFdate1 + " 부터 " + CfgJFdate2 + " 까지";
             string kisu1 = "제 " + FKisu + "(당) 기";
             string kisu2 = "제 " + JKisu + "(전) 기";
+            void mtitle_is(DataRow r) { NextPageByKisu(r, ref sumcnt, ref title1, ref title2, ref kisu1, ref kisu2, ref cnt, ref iRow, ref newSheetname); }
             sDayPdf.Clear();
             if (ds.Tables.Count > 0)
             {

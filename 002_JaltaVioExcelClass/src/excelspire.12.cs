@@ -10,7 +10,7 @@ namespace JaltaVio.ExcelClass
         /// Called before each data row. When the page is full, it closes the sheet and opens the
         /// next one with the same headings.
         /// </summary>
-        void bj(ref x page)
+        void bj(ref WeeklyTitlePageState2 page)
         {
             if (page.cnt >= skiprow)
             {
@@ -37,7 +37,7 @@ namespace JaltaVio.ExcelClass
                 sheet.Range[2, 5].Text = page.title1;
             }
         }
-        void bk(string tag, ref y page)
+        void bk(string tag, ref LedgerPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -57,7 +57,7 @@ namespace JaltaVio.ExcelClass
                 sheet.Range[2, 2].Text = FKisu;
             }
         }
-        void bl(string tag, ref y page)
+        void bl(string tag, ref LedgerPageState page)
         {
             // The order matters: the monthly total is written first, then the running total, which
             // starts a new sheet. All sums are then cleared before bk runs. cnt is reset to 1 here
@@ -72,7 +72,7 @@ namespace JaltaVio.ExcelClass
             page.rem = 0;
             bk("", ref page);
         }
-        void bm(string tag, ref y page)
+        void bm(string tag, ref LedgerPageState page)
         {
             // bk is called first so that, if the page is already full, the total line goes onto
             // the new sheet's first data row rather than past the last one.
@@ -94,7 +94,7 @@ namespace JaltaVio.ExcelClass
             page.mondebit = 0;
             page.monCredit = 0;
         }
-        void bn(string tag, ref y page)
+        void bn(string tag, ref LedgerPageState page)
         {
             // This checks for a full page before writing, so the running total never overflows the
             // page.
@@ -135,7 +135,7 @@ namespace JaltaVio.ExcelClass
             sheet.Range[2, 2].Text = page.FKisuNext;
         }
 
-        void bo(string tag, ref y page)
+        void bo(string tag, ref LedgerPageState page)
         {
             bk("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
@@ -147,7 +147,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(range, "5");
             bp("", ref page);
         }
-        void bp(string tag, ref y page)
+        void bp(string tag, ref LedgerPageState page)
         {
             page.iRow++;
             // Clears every unused data row from the row after the total line down to row skiprow +
@@ -157,7 +157,7 @@ namespace JaltaVio.ExcelClass
             this.sheet.DeleteRange(range);
             add_Footer(page.sumcnt);
         }
-        void bq(System.Data.DataRow row, ref z page)
+        void bq(System.Data.DataRow row, ref SlipPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -188,7 +188,7 @@ namespace JaltaVio.ExcelClass
 
             }
         }
-        void br(System.Data.DataRow row, ref z page)
+        void br(System.Data.DataRow row, ref SlipPageState page)
         {
             string newslip = row["Slip_Num"].ToString();
             // Length > 2 keeps the first row, while slipnum is still empty or short, from closing
@@ -225,7 +225,7 @@ namespace JaltaVio.ExcelClass
                 addSheet_new(sheetname, page.newSheetname);
             }
         }
-        void bs(ref ab page)
+        void bs(ref FourTotalPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -236,7 +236,7 @@ namespace JaltaVio.ExcelClass
         /// With tag 0, a new sheet is opened and given its headings. Any other tag only closes the
         /// page, so it is meant for the last page.
         /// </summary>
-        void bt(int tag, ref ab page)
+        void bt(int tag, ref FourTotalPageState page)
         {
             // The subtotal always goes on fixed row 21, and the page sums are cleared there, so
             // each page shows only its own subtotal.
@@ -272,7 +272,7 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[6, 1].Text = page.title2;
             }
         }
-        void bu(System.Data.DataRow row, ref ac page)
+        void bu(System.Data.DataRow row, ref WorkPageState3 page)
         {
             // The account name is written only on a page's first row, once cnt has been reset to
             // 1.
@@ -299,7 +299,7 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[2, 3].Text = "계정과목: " + page.workid_;                
             }
         }
-        void bv(string tag, ref ad page)
+        void bv(string tag, ref LedgerPageState2 page)
         {
             if (page.cnt >= skiprow)
             {
@@ -319,7 +319,7 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[2, 2].Text = FKisu;
             }
         }
-        void bw(string tag, ref ad page)
+        void bw(string tag, ref LedgerPageState2 page)
         {
             bx("", ref page);
             bz("", ref page);
@@ -331,7 +331,7 @@ namespace JaltaVio.ExcelClass
             page.rem = 0;
             bv("", ref page);
         }
-        void bx(string tag, ref ad page)
+        void bx(string tag, ref LedgerPageState2 page)
         {
             bv("", ref page);
             if (page.mondebit > 0 || page.monCredit > 0)
@@ -349,7 +349,7 @@ namespace JaltaVio.ExcelClass
             page.mondebit = 0;
             page.monCredit = 0;
         }
-        void bz(string tag, ref ad page)
+        void bz(string tag, ref LedgerPageState2 page)
         {
             bv("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
@@ -383,7 +383,7 @@ namespace JaltaVio.ExcelClass
             sheet.Range[2, 2].Text = page.FKisuNext;
         }
 
-        void ca(string tag, ref ad page)
+        void ca(string tag, ref LedgerPageState2 page)
         {
             bv("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
@@ -395,7 +395,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(range, "5");
             cb("",ref page);
         }
-        void cb(string tag, ref ad page)
+        void cb(string tag, ref LedgerPageState2 page)
         {
             page.iRow++;
             // Same cleanup as bp: rows from the one after the total line down to row skiprow + 6
@@ -404,7 +404,7 @@ namespace JaltaVio.ExcelClass
             this.sheet.DeleteRange(range);
             add_Footer(page.sumcnt);
         }
-        void cc(System.Data.DataRow row, ref ae page)
+        void cc(System.Data.DataRow row, ref DailyTotalPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -425,7 +425,7 @@ namespace JaltaVio.ExcelClass
                 cd(ref page);
             }
         }
-        void cd(ref ae page)
+        void cd(ref DailyTotalPageState page)
         {
             // YE and MO are added as they stand, giving e.g. "title 2024년 3월".
             this.sheet.Range["A1"].Text = page.alltitle + " " + YE + "년 " + MO + "월";
