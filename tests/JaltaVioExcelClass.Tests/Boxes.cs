@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+// 시험 도우미: action 이 띄우는 창(메시지박스, 보기 창)을 나타나는 대로 닫고, 메시지박스의 글과 창 제목을 돌려준다.
+static class Boxes
+{
+    public static List<string> Catch(Action action)
+    {
+        var seen = new List<string>();
+        bool done = false;
+        var closer = new Thread(() =>
+        {
+            while (!Volatile.Read(ref done))
+            {
+                Thread.Sleep(200);
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!f.Visible) continue;
+                    var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    lock (seen) seen.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                    f.Invoke(new Action(f.Close));
+                }
+            }
+        }) { IsBackground = true };
+        closer.Start();
+        try { action(); }
+        finally { Volatile.Write(ref done, true); closer.Join(); }
+        return seen;
+    }
+}
