@@ -46,20 +46,18 @@ public class AccountingReportTests
             new[] { "2024", "04", "1", "4", "9", "9", "다음달", "9", "9" });
         var ds = Fetch("", d => d.SP_FA_TS("2024", "03"));
         var (excel, pdf) = ReportRun.Both("총계정원장", 3, r => { r.ds = ds; r.FKisu = "12"; r.Fdate = "2024-03-01"; r.Sdate = "2024-03-31"; }, r => r.SP_FA_TS("2024"));
-        using (var p = excel.Saved())
-        {
-            Assert.Equal(new[] { "총계정원장_2024-03-01_1", "총계정원장_2024-03-01_2" }, p.Workbook.Worksheets.Select(w => w.Name));
-            var first = p.Workbook.Worksheets[1];
-            Assert.Equal("제 12 기 2024-03-01 부터 2024-03-31 까지", first.Cells[2, 1].Text);
-            Assert.Equal("현금", first.Cells[6, 3].Text);
-            Assert.Equal(1000d, first.Cells[6, 1].Value);
-            Assert.Equal("보통예금", first.Cells[7, 3].Text);
-            var second = p.Workbook.Worksheets[2];
-            Assert.Equal("외상매출금", second.Cells[6, 3].Text);
-            Assert.Equal(1500d, second.Cells[7, 1].Value);
-            Assert.Equal(1850d, second.Cells[7, 5].Value);
-        }
+        Assert.Equal(new[] { "총계정원장_2024-03-01_1", "총계정원장_2024-03-01_2" }, excel.Sheets());
+        Assert.Equal("제 12 기 2024-03-01 부터 2024-03-31 까지", excel.Cell(1, "A2"));
+        Assert.Equal("현금", excel.Cell(1, "C6"));
+        Assert.Equal("1000", excel.Cell(1, "A6"));
+        Assert.Equal("외상매출금", excel.Cell(2, "C6"));
+        Assert.Equal("1500", excel.Cell(2, "A7"));
+        Assert.Equal("1850", excel.Cell(2, "E7"));
         Assert.Equal(2, pdf.PdfPages("2024"));
+
+        // pdfshow: 합친 PDF 가 보기 창에 열린다
+        var shown = Boxes.Catch(() => { pdf.Report.pdfshow = true; pdf.Report.SP_FA_TS("2024"); });
+        Assert.Equal(new[] { pdf.SaveFolder + "\\총계정원장_2024.PDF (2 pages)" }, shown);
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 
-// 시험 도우미: action 이 띄우는 창(메시지박스, 보기 창)을 나타나는 대로 닫고, 메시지박스의 글과 창 제목을 돌려준다.
+// 시험 도우미: action 이 띄우는 창(메시지박스, 보기 창)을 나타나는 대로 닫고, 메시지박스의 글이나 창 안 컨트롤들의 글을 돌려준다.
 static class Boxes
 {
     public static List<string> Catch(Action action)
@@ -21,8 +21,11 @@ static class Boxes
                 {
                     if (!f.Visible) continue;
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                    lock (seen) seen.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                    f.Invoke(new Action(f.Close));
+                    f.Invoke(new Action(() =>
+                    {
+                        lock (seen) seen.Add(text != null ? (string)text.GetValue(f) : string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        f.Close();
+                    }));
                 }
             }
         }) { IsBackground = true };

@@ -48,6 +48,8 @@ sealed class ReportRun
         return (excel, pdf);
     }
 
+    public ExcelPackage Saved() => new ExcelPackage(new FileInfo(Path.Combine(Dir, "Excel", Report.Title + ".xlsx")));
+
     public string[] Sheets()
     {
         using (var p = Saved()) return p.Workbook.Worksheets.Select(w => w.Name).ToArray();
