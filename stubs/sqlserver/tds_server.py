@@ -9,7 +9,7 @@ Mono's System.Data.SqlClient. Its data lives in SQLite.
   the real procedures is here. A procedure with no such table fails with an ERROR token.
 Every column is sent as nvarchar, NULL kept.
 
-tds_server.py [--port 1433] [--db FILE]   (default database: in memory, for the life of the process)"""
+tds_server.py [--port 1433] [--db FILE] [--load FILE.sql]   (default database: in memory, for the life of the process)"""
 import argparse, socket, socketserver, sqlite3, struct, threading
 
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])  # Latin1_General_CI_AS
@@ -260,10 +260,14 @@ def main():
     a = argparse.ArgumentParser()
     a.add_argument("--port", type=int, default=1433)
     a.add_argument("--db", default=":memory:")
+    a.add_argument("--load", action="append", default=[], help="SQLite script run at start (sample rows)")
     o = a.parse_args()
     server = Server(("127.0.0.1", o.port), Handler)
     server.db = sqlite3.connect(o.db, check_same_thread=False)
     server.lock = threading.Lock()
+    for script in o.load:
+        with open(script, encoding="utf-8") as f:
+            server.db.executescript(f.read())
     print("tds stand-in on 127.0.0.1:%d" % o.port, flush=True)
     server.serve_forever()
 
