@@ -69,6 +69,7 @@ sealed class UpdaterRun : IDisposable
             p.OutputDataReceived += (s, e) =>
             {
                 if (e.Data == null) return;
+                if (e.Data.Contains("LEAVE: System.Windows.Forms.MessageBox:Show")) { lock (Messages) open--; return; }
                 int at = e.Data.IndexOf("ENTER: System.Windows.Forms.MessageBox:Show");
                 if (at < 0) return;
                 int start = e.Data.IndexOf(':', e.Data.IndexOf("[STRING:", at) + 8) + 1;
@@ -82,7 +83,8 @@ sealed class UpdaterRun : IDisposable
             var until = DateTime.Now.AddSeconds(seconds);
             while (!p.WaitForExit(500) && DateTime.Now < until)
             {
-                if (open > 0) { Thread.Sleep(500); Exec("xdotool", "key Return"); lock (Messages) open--; }
+                // 박스가 열려 있는 동안 Enter 를 누른다(포커스를 받기 전에 누른 것은 사라지므로 되풀이한다)
+                if (open > 0) Exec("xdotool", "key Return");
             }
             Ended = p.HasExited;
             if (!Ended) { p.Kill(); p.WaitForExit(); }
