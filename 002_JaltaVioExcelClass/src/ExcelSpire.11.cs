@@ -619,9 +619,9 @@ namespace JaltaVio.ExcelClass
             set_range_round(fRange, "3");
             cnt++;
             iRow++;
-            // Only tot1 and tot2 are cleared; tot3 keeps accumulating into the next month.
             tot1 = 0;
             tot2 = 0;
+            tot3 = 0;
             NextExpensePage(ref tot1, ref tot2, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
         }
         //지출

@@ -50,9 +50,10 @@ namespace Spire.Xls
         public Worksheet this[int index] => new Worksheet(book, Sheets.ElementAt(index).Name);
         public Worksheet this[string name] => Sheets[name] == null ? null : new Worksheet(book, name);
 
+        /// 이미 있는 이름이면 그 시트를 돌려준다(뒤이은 CopyFrom 이 새 사본으로 바꾼다)
         public Worksheet Add(string name)
         {
-            Sheets.Add(name);
+            if (Sheets[name] == null) Sheets.Add(name);
             return new Worksheet(book, name);
         }
 
@@ -176,8 +177,10 @@ namespace Spire.Xls.Core.Spreadsheet
         {
             get
             {
-                var a = new ExcelAddress(address);
-                return new CellRange(Sheet, a.Start.Row, a.Start.Column, a.End.Row, a.End.Column);
+                var parts = address.Split(':');
+                var start = new ExcelCellAddress(parts[0]);
+                var end = new ExcelCellAddress(parts[parts.Length - 1]);
+                return new CellRange(Sheet, start.Row, start.Column, end.Row, end.Column);
             }
         }
 
