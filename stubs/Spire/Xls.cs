@@ -34,11 +34,8 @@ namespace Spire.Xls
         }
 
         /// 어느 판을 주든 xlsx 로 저장한다
-        public void SaveToFile(string fileName, ExcelVersion version)
-        {
+        public void SaveToFile(string fileName, ExcelVersion version) =>
             File.WriteAllBytes(fileName, Package.GetAsByteArray());
-            Package = new ExcelPackage(new MemoryStream(File.ReadAllBytes(fileName)));
-        }
     }
 
     public class WorksheetsCollection
