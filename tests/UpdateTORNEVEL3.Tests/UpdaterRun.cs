@@ -32,6 +32,15 @@ sealed class UpdaterRun : IDisposable
         return d;
     }
 
+    /// 그 이름의 프로세스로 돌릴 수 있게 /bin/sleep 을 dir 에 name 으로 복사한다
+    public static string Sleeper(string dir, string name)
+    {
+        string path = Path.Combine(dir, name);
+        File.Copy("/bin/sleep", path);
+        Exec("chmod", "+x \"" + path + "\"");
+        return path;
+    }
+
     public static string StandIn => Path.Combine(Bin, "TORNEVEL3.exe");
 
     /// make_site.py 로 서버 폴더를 채우고 80번 포트에서 서비스한다

@@ -41,9 +41,7 @@ public class UpdaterTests
             PlaceMainProgram(r);
             File.WriteAllText(Path.Combine(r.Install, "ServerBinA.zip"), "old");
             File.WriteAllText(Path.Combine(r.Install, "ReadExcel.zip"), "old");
-            string sleeper = Path.Combine(r.Install, "TORNEVEL3");
-            File.Copy("/bin/sleep", sleeper);
-            UpdaterRun.Exec("chmod", "+x \"" + sleeper + "\"");
+            string sleeper = UpdaterRun.Sleeper(r.Install, "TORNEVEL3");
             using (var old = Process.Start(new ProcessStartInfo(sleeper, "120") { UseShellExecute = false }))
             {
                 r.Run();
@@ -161,9 +159,7 @@ public class UpdaterTests
     public void IsDuplicateExeTellsWhetherAnotherProcessRuns()
     {
         var main = (Main)FormatterServices.GetUninitializedObject(typeof(Main));
-        string sleeper = Path.Combine(UpdaterRun.NewDir("dup"), "dupcheck");
-        File.Copy("/bin/sleep", sleeper);
-        UpdaterRun.Exec("chmod", "+x \"" + sleeper + "\"");
+        string sleeper = UpdaterRun.Sleeper(UpdaterRun.NewDir("dup"), "dupcheck");
         Assert.False(main.isduplicate_exe("dupcheck"));
         using (var p = Process.Start(new ProcessStartInfo(sleeper, "30") { UseShellExecute = false }))
         {
