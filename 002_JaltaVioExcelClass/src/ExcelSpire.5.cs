@@ -225,11 +225,8 @@ namespace JaltaVio.ExcelClass
                     // sumcnt is raised after this check, so sheet numbering starts at 1.
                     if (!sJepumnm.Equals(dt["Jepum_Name"].ToString()))
                     {
-                        if (pdf__.Equals("PDF"))
-                        {
-                            // The product that just ended is closed out only in PDF mode. In
-                            // workbook mode its sheet keeps no closing monthly or running total,
-                            // and the next product simply gets a new sheet. The length check skips
+                            // The product that just ended is closed out in both modes; only the
+                            // PDF save of its sheet is PDF-only. The length check skips
                             // this on the first row, where sJepumnm is still empty.
                             if (sJepumnm.Length > 1 && cntw >= 0)
                             {
@@ -241,15 +238,15 @@ namespace JaltaVio.ExcelClass
                                 sheet.Range[iRow, 15].NumberValue = R_DoubInpAmt;
                                 sheet.Range[iRow, 19].NumberValue = R_DoubOut;
                                 sheet.Range[iRow, 22].NumberValue = R_DoubOutAmt;
-                                sheet.Range[iRow, 25].NumberValue = R_DoubRem;
-                                sheet.Range[iRow, 28].NumberValue = R_DoubRemAmt;
+                                sheet.Range[iRow, 26].NumberValue = R_DoubRem;
+                                sheet.Range[iRow, 29].NumberValue = R_DoubRemAmt;
 
                                 sheet.Range[iRow, 12].Style.HorizontalAlignment = HorizontalAlignType.Right;
                                 sheet.Range[iRow, 15].Style.HorizontalAlignment = HorizontalAlignType.Right;
                                 sheet.Range[iRow, 19].Style.HorizontalAlignment = HorizontalAlignType.Right;
                                 sheet.Range[iRow, 22].Style.HorizontalAlignment = HorizontalAlignType.Right;
-                                sheet.Range[iRow, 25].Style.HorizontalAlignment = HorizontalAlignType.Right;
-                                sheet.Range[iRow, 28].Style.HorizontalAlignment = HorizontalAlignType.Right;
+                                sheet.Range[iRow, 26].Style.HorizontalAlignment = HorizontalAlignType.Right;
+                                sheet.Range[iRow, 29].Style.HorizontalAlignment = HorizontalAlignType.Right;
 
                                 var range = sheet.Range["A" + iRow.ToString() + ":AF" + iRow.ToString()];
                                 set_range_round(range, "1");
@@ -261,10 +258,8 @@ namespace JaltaVio.ExcelClass
                                 sheet.Range[iRow, 15].NumberValue = G_DoubInpAmt;
                                 sheet.Range[iRow, 19].NumberValue = G_DoubOut;
                                 sheet.Range[iRow, 22].NumberValue = G_DoubOutAmt;
-                                // The running-total row places the remaining quantity and amount
-                                // in columns 26 and 29, not 25 and 28. It uses the monthly
-                                // remaining values R_DoubRem and R_DoubRemAmt, not G_DoubRem and
-                                // G_DoubRemAmt.
+                                // The running-total row uses the remaining values R_DoubRem and
+                                // R_DoubRemAmt, not G_DoubRem and G_DoubRemAmt.
                                 sheet.Range[iRow, 26].NumberValue = R_DoubRem;
                                 sheet.Range[iRow, 29].NumberValue = R_DoubRemAmt;
 
@@ -308,11 +303,13 @@ namespace JaltaVio.ExcelClass
                                 // The PDF name uses FKisu, which was already set from the current
                                 // row. So the finished sheet's file is named after the product
                                 // that triggers the break, not the one just written.
-                                newSheetname = Title + "_" + FKisu + "_" + sumcnt.ToString();
-                                string sPdfPath_1 = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";
-                                sheet_SaveToPdf(sPdfPath_1, cpdf4, true);
+                                if (pdf__.Equals("PDF"))
+                                {
+                                    newSheetname = Title + "_" + FKisu + "_" + sumcnt.ToString();
+                                    string sPdfPath_1 = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";
+                                    sheet_SaveToPdf(sPdfPath_1, cpdf4, true);
+                                }
                             }
-                        }
 
                         // The row pointer, line counters and sheet number are reset for every new
                         // product, including the first. Each product starts its own sheet at
@@ -346,15 +343,15 @@ namespace JaltaVio.ExcelClass
                             sheet.Range[iRow, 15].NumberValue = R_DoubInpAmt;
                             sheet.Range[iRow, 19].NumberValue = R_DoubOut;
                             sheet.Range[iRow, 22].NumberValue = R_DoubOutAmt;
-                            sheet.Range[iRow, 25].NumberValue = R_DoubRem;
-                            sheet.Range[iRow, 28].NumberValue = R_DoubRemAmt;
+                            sheet.Range[iRow, 26].NumberValue = R_DoubRem;
+                            sheet.Range[iRow, 29].NumberValue = R_DoubRemAmt;
 
                             sheet.Range[iRow, 12].Style.HorizontalAlignment = HorizontalAlignType.Right;
                             sheet.Range[iRow, 15].Style.HorizontalAlignment = HorizontalAlignType.Right;
                             sheet.Range[iRow, 19].Style.HorizontalAlignment = HorizontalAlignType.Right;
                             sheet.Range[iRow, 22].Style.HorizontalAlignment = HorizontalAlignType.Right;
-                            sheet.Range[iRow, 25].Style.HorizontalAlignment = HorizontalAlignType.Right;
-                            sheet.Range[iRow, 28].Style.HorizontalAlignment = HorizontalAlignType.Right;
+                            sheet.Range[iRow, 26].Style.HorizontalAlignment = HorizontalAlignType.Right;
+                            sheet.Range[iRow, 29].Style.HorizontalAlignment = HorizontalAlignType.Right;
 
                             // Month subtotal rows are rounded from column L, whereas
                             // product-closing and final rows are rounded from column A.
@@ -391,11 +388,9 @@ namespace JaltaVio.ExcelClass
                             // month.
                             R_DoubInp = 0;
                             R_DoubOut = 0;
-                            R_DoubRem = 0;
 
                             R_DoubInpAmt = 0;
                             R_DoubOutAmt = 0;
-                            R_DoubRemAmt = 0;
                             setheaderPrt2(newSheetname, iRow);
                         }
 
@@ -469,8 +464,6 @@ namespace JaltaVio.ExcelClass
             sheet.Range[iRow, 15].NumberValue = R_DoubInpAmt;
             sheet.Range[iRow, 19].NumberValue = R_DoubOut;
             sheet.Range[iRow, 22].NumberValue = R_DoubOutAmt;
-            // Unlike the in-loop month subtotal, the final monthly row places the remaining values
-            // in columns 26 and 29.
             sheet.Range[iRow, 26].NumberValue = R_DoubRem;
             sheet.Range[iRow, 29].NumberValue = R_DoubRemAmt;
 

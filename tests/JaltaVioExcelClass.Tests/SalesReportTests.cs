@@ -126,18 +126,22 @@ public class SalesReportTests
     public void StockListCoversEachProduct()
     {
         ReportRun.Table("SP_SD_PANA_STOCK_List", "Jepum_Id Jepum_Name DT Cust_Name IN_Su IN_Amt OUT_Su OUT_Amt REM_Su REM_Amt",
-            new[] { "J1", "제품1", "", "이월", "0", "0", "0", "0", "10", "1000" },
+            new[] { "J1", "제품1", "이월", "", "0", "0", "0", "0", "10", "1000" },
             new[] { "J1", "제품1", "2024-03-02", "거래처1", "5", "500", "0", "0", "15", "1500" },
             new[] { "J1", "제품1", "2024-04-02", "거래처2", "0", "0", "3", "300", "12", "1200" },
-            new[] { "J2", "제품2", "", "이월", "0", "0", "0", "0", "1", "100" },
+            new[] { "J2", "제품2", "이월", "", "0", "0", "0", "0", "1", "100" },
             new[] { "J2", "제품2", "2024-03-05", "거래처1", "2", "200", "0", "0", "3", "300" });
         var ds = Fetch(d => d.SP_SD_PANA_STOCK_List("2024-03-01", "2024-04-30", "J1", "J9"));
         var (excel, pdf) = ReportRun.Both("재고수불부", 20, r => { Period(r, ds); r.FKisu = "x"; }, r => r.SP_SD_PANA_STOCK_List("J1"));
         Assert.Equal(new[] { "재고수불부", "재고수불부_J1_1", "재고수불부_J2_2" }, excel.Sheets());
         Assert.Equal("제품1", excel.Cell(2, "B2"));
-        Assert.Equal("500", excel.Cell(2, "O9"));
+        // 3월 월계의 잔량은 Z 열, 4월로 잔량이 이어지고, 제품이 바뀌면 엑셀 모드도 월계를 닫는다
+        Assert.Equal("15", excel.Cell(2, "Z7"));
+        Assert.Equal("12", excel.Cell(2, "Z9"));
+        Assert.Equal("[ 월     계 ] ", excel.Cell(2, "C10"));
+        Assert.Equal("12", excel.Cell(2, "Z10"));
         Assert.Equal("제품2", excel.Cell(3, "B2"));
-        Assert.Equal("700", excel.Cell(3, "O10"));
+        Assert.Equal("2", excel.Cell(3, "L8"));
         Assert.Equal(2, pdf.PdfPages("J1"));
     }
 
