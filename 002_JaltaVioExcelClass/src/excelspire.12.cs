@@ -195,8 +195,6 @@ namespace JaltaVio.ExcelClass
             // a slip that has nothing written to it. Each slip number gets its own sheet.
             if (page.slipnum != newslip && page.slipnum.Length > 2)
             {
-                if (pdf__.Equals("PDF"))
-                {
                     // Each total is written twice, to rows 28 and 59 (and 13 and 44). The template
                     // appears to hold two copies of the slip per sheet, and both copies must show
                     // the same numbers. N and E take kum + vat, e.g. 100000 + 10000 = 110000.
@@ -210,12 +208,14 @@ namespace JaltaVio.ExcelClass
                     this.sheet.Range["E13"].NumberValue = page.totkum + page.totvat;
                     this.sheet.Range["E44"].NumberValue = page.totkum + page.totvat;
                     
+                if (pdf__.Equals("PDF"))
+                {
                     page.newSheetname = Title + "_" + page.accnm + "_" + page.sumcnt.ToString();
                     string filePath = FSMain.ExePath + @"PDFDay\" + page.newSheetname + ".PDF";
                     sheet_SaveToPdf(filePath, cpdf4, true);
                 }
-                // These counters are reset even when PDF output is off, but the totals are only
-                // written to cells in PDF mode.
+                // The totals are written and the counters reset in both modes; only the PDF save
+                // is PDF-only.
                 page.cnt = 1;
                 page.sumcnt++;
                 page.iRow = 17;

@@ -235,6 +235,7 @@ public class SalesReportTests
         var (excel, pdf) = ReportRun.Both("제품관리거래명세서", 20, r => { r.ds = ds; r.Fdate = "2024-03-01"; }, r => r.RptPanA_Geore("S1"));
         Assert.Equal(new[] { "제품관리거래명세서_S1_2", "제품관리거래명세서_S0002_3" }, excel.Sheets());
         Assert.Equal("거래처1", excel.Cell(1, "D9"));
+        Assert.Equal("1650", excel.Cell(1, "N28"));
         Assert.Equal("제품2", excel.Cell(1, "C49"));
         Assert.Equal("거래처2", excel.Cell(2, "D39"));
         Assert.Equal("220", excel.Cell(2, "N59"));
