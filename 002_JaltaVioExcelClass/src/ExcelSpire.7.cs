@@ -227,8 +227,8 @@ namespace JaltaVio.ExcelClass
                     cntlist.Add(cnt11);
                 }
                 bool special = false;
-                // tot1..tot4 are reset only once, so they accumulate across all customers and are
-                // never written to the sheet.
+                // tot1..tot4 are reset here once; bt writes them as each page's 소계 and clears
+                // them.
                 tot1 = 0; tot2 = 0; tot3 = 0; tot4 = 0;
                 for (int gi = 0; gi < ccuslist.Count; gi++)
                 {
@@ -256,12 +256,12 @@ namespace JaltaVio.ExcelClass
                             sheet.Range[iRow, 7].NumberValue = Util.ConStrToNum(dr["Vat"].ToString());
                             sheet.Range[iRow, 8].NumberValue = Util.ConStrToNum(dr["TotKum"].ToString());
                             iRow++;
-                            // When a customer's last row falls exactly on skiprow, bt(0) runs here
-                            // and special suppresses the second bt(0) after the loop, so the break
+                            // When a customer's last row falls exactly on skiprow, bt runs here
+                            // and special suppresses the second bt after the loop, so the break
                             // is not applied twice.
                             if (cntlist[gi].Equals(cnt) && cnt == skiprow)
                             {
-                                bt(0);
+                                bt(gi != ccuslist.Count - 1 ? 0 : 1);
                                 special = true;
                             }
                             else
@@ -272,22 +272,17 @@ namespace JaltaVio.ExcelClass
                             ngo++;
                         }
                     }
-                    // The last customer gets no trailing bt(0).
-                    if(gi != ccuslist.Count -1 && !special)
+                    // The last customer's page is closed with a non-zero tag, which opens no new
+                    // sheet.
+                    if(!special)
                     {
-                        bt(0);
+                        bt(gi != ccuslist.Count - 1 ? 0 : 1);
                     }
                     // cnt is reset to 0 here, but the next pass sets it back to 1 before any rows
                     // are written.
-                    cnt = 0; sumcnt += 1; iRow = 11;
+                    cnt = 0; iRow = 11;
                     special = false;
                 }
-            }
-            if (pdf__.Equals("PDF")) // pdf 생성 일단위로 생성
-            {
-                newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
-                string pder = FSMain.ExePath + "PDFDay\\" + newSheetname + ".PDF";
-                sheet_SaveToPdf(pder,cpdf4,true);
             }
             
             if (pdf__.Equals("PDF"))

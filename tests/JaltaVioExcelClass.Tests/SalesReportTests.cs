@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using JaltaVio;
 using Xunit;
 
@@ -254,14 +255,20 @@ public class SalesReportTests
         ReportRun.Table("SP_SD_PanA_List", "Cust_Id TotKum Cust_Name Su Kum Vat Jepum_Name Dan",
             new[] { "C1", "1100", "거래처1", "10", "1000", "100", "제품1", "100" },
             new[] { "C1", "550", "거래처1", "5", "500", "50", "제품2", "100" },
-            new[] { "C2", "220", "거래처2", "2", "200", "20", "제품1", "100" });
+            new[] { "C2", "220", "거래처2", "2", "200", "20", "제품1", "100" },
+            new[] { "C3", "110", "거래처3", "1", "100", "10", "제품2", "100" },
+            new[] { "C3", "55", "거래처3", "1", "50", "5", "제품1", "50" });
         var ds = Fetch(d => d.SP_SD_PANA_List_Jepum("2024-03-01", "2024-04-30", "C1", "C9", "J1", "J9"));
         var (excel, pdf) = ReportRun.Both("거래처별거래명세서", 3, r => Period(r, ds), r => r.SP_SD_PANA_ListGeore_Jepum("C1"));
-        Assert.Equal(new[] { "거래처별거래명세서_C1_1", "거래처별거래명세서_C1_2" }, excel.Sheets());
+        Assert.Equal(new[] { "거래처별거래명세서_C1_1", "거래처별거래명세서_C1_2", "거래처별거래명세서_C1_3" }, excel.Sheets());
         Assert.Equal("업 체 명 :거래처1", excel.Cell(1, "A4"));
         Assert.Equal("1650", excel.Cell(1, "H21"));
         Assert.Equal("업 체 명 :거래처2", excel.Cell(2, "A4"));
         Assert.Equal("220", excel.Cell(2, "H11"));
-        Assert.Equal(2, pdf.PdfPages("C1"));
+        // 마지막 거래처의 쪽도 소계와 쪽 번호를 받는다
+        Assert.Equal("165", excel.Cell(3, "H21"));
+        using (var p = excel.Saved())
+            Assert.Equal(new[] { "Page: 2", "Page: 3" }, new[] { 2, 3 }.Select(n => p.Workbook.Worksheets[n].HeaderFooter.FirstFooter.CenteredText.Substring(0, 7)));
+        Assert.Equal(3, pdf.PdfPages("C1"));
     }
 }
