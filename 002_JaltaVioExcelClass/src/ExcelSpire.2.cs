@@ -191,9 +191,8 @@ namespace JaltaVio.ExcelClass
                     // balance m_acctot reset, so balances never carry between accounts.
                     if (savepostdate.Equals(rr["Acnt_Name"].ToString())==false)
                     {
-                        // The previous account's sheet is exported only when it had more than one
-                        // row; accounts with a single row are not written to their own PDF here.
-                        if (pdf__.Equals("PDF") && savepostdate.Length > 1 && cntw > 1)
+                        // The previous account's sheet is exported when it had at least one row.
+                        if (pdf__.Equals("PDF") && savepostdate.Length > 1 && cntw > 0)
                         {
                             newSheetname = Title  + "_" + FKisu  + "_" + sumcnt;
                             string strFNm = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";

@@ -432,7 +432,6 @@ namespace JaltaVio.ExcelClass
                 DataSet ds_ = con.SP_FA_DAYMON();
 
                 workid_ = con.Fdate;
-                ((XlsRange)sheet.Range[3, 3]).Text = workid_;
                 if (ds_.Tables.Count > 0 && ds_.Tables[0].Rows.Count > 3)
                 {
                

@@ -69,6 +69,7 @@ public class AccountingReportTests
             day("2024-03-03", "현금"), day("2024-03-03", "예금"), day("2024-03-03", "미수금"), day("2024-03-03", "<총 계>"));
         var (excel, pdf) = ReportRun.Both("일보", 4, r => { }, r => r.SP_FA_DAYMON_2("2024-03-01", "2018-01-01", "3"));
         Assert.Equal(new[] { "일보_2024-03-01_1", "일보_2024-03-01_2", "일보_2024-03-03_1", "일보_2024-03-03_2" }, excel.Sheets());
+        Assert.Equal("2024-03-01", excel.Cell(2, "C3"));
         Assert.Equal("2024-03-03", excel.Cell(3, "C3"));
         Assert.Equal("미수금", excel.Cell(3, "J10"));
         Assert.Equal(4, pdf.PdfPages("2024-03-01"));
@@ -117,13 +118,15 @@ public class AccountingReportTests
     [Fact]
     public void AccountLedgerPreBreaksPages()
     {
-        ReportRun.Table("SP_FA_GL", "Acnt_id Acnt_Name Post_date Brif jan Debit Credit CustName", Ledger);
+        // 한 줄뿐인 계정(받을어음)도 PDF 에 제 쪽을 가진다
+        var oneRow = new[] { "103", "받을어음", "2024-03-07", "입금", "1", "700", "0", "거래처4" };
+        ReportRun.Table("SP_FA_GL", "Acnt_id Acnt_Name Post_date Brif jan Debit Credit CustName", Ledger.Take(4).Append(oneRow).Concat(Ledger.Skip(4)).ToArray());
         var ds = Fetch("SP_FA_GL", d => d.SP_FA_GL("101", "102"));
         var (excel, pdf) = ReportRun.Both("계정별원장", 3, r => { r.ds = ds; r.FKisu = "x"; r.Fdate = "2024-03-01"; r.Sdate = "2024-04-30"; }, r => r.SP_FA_GL_pre("101"));
-        Assert.Equal(new[] { "계정별원장_현금_1", "계정별원장_현금_2", "계정별원장_현금_3", "계정별원장_예금_4", "계정별원장_예금_5" }, excel.Sheets());
+        Assert.Equal(new[] { "계정별원장_현금_1", "계정별원장_현금_2", "계정별원장_현금_3", "계정별원장_받을어음_4", "계정별원장_예금_5", "계정별원장_예금_6" }, excel.Sheets());
         Assert.Equal("1,450", excel.Cell(2, "F7"));
-        Assert.Equal("-600", excel.Cell(4, "F7"));
-        Assert.Equal(5, pdf.PdfPages("101"));
+        Assert.Equal("-600", excel.Cell(5, "F7"));
+        Assert.Equal(6, pdf.PdfPages("101"));
     }
 
     [Fact]
