@@ -595,9 +595,9 @@ namespace JaltaVio.ExcelClass
                     FKisuNext = ROw["Acnt_Name"].ToString();
 
                     // An account subtotal is written only on a row whose Post_date is shorter than
-                    // two characters, when the account name differs from the last one seen and at
-                    // least one row has already been written.
-                    if (FPost.Length < 2 && QIYW2 != FKisuNext && cnt > 1)
+                    // two characters, when the account name differs from the last one seen and
+                    // the row is not the report's first (a page break also sets cnt back to 1).
+                    if (FPost.Length < 2 && QIYW2 != FKisuNext && (cnt > 1 || sumcnt > 1))
                     {
                         FKisuNext2 = ROw["Acnt_Name"].ToString();
                         TOT2("", iRow, mondebit, monCredit, rem);

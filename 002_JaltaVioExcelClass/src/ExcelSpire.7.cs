@@ -426,8 +426,8 @@ namespace JaltaVio.ExcelClass
                     string custname = dr["Cust_Name"].ToString();
                     // A blank or one-character Post_date on a row whose customer differs from the
                     // previous one marks a new customer block, so bw("") inserts a separator; this
-                    // is skipped on the first row.
-                    if (postrid.Length < 2 && !oldCust_Name.Equals(custname) && cnt > 1)
+                    // is skipped on the report's first row only.
+                    if (postrid.Length < 2 && !oldCust_Name.Equals(custname) && (cnt > 1 || sumcnt > 1))
                     {
                         FKisuNext = dr["Cust_Name"].ToString();
                         bw("");

@@ -181,13 +181,14 @@ public class AccountingReportTests
     {
         ReportRun.Table("SP_FA_GL", "Acnt_id Acnt_Name Post_date Brif jan Debit Credit CustName", Ledger);
         var ds = Fetch("SP_FA_GL", d => d.SP_FA_GL("101", "102"));
-        var (excel, pdf) = ReportRun.Both("계정별시산표", 3, r => { r.ds = ds; r.FKisu = "x"; r.Fdate = "2024-03-01"; r.Sdate = "2024-04-30"; }, r => r.SP_FA_GL("101"));
-        Assert.Equal(6, excel.Sheets().Length);
-        Assert.Equal("[ 월     계 ] ", excel.Cell(2, "B7"));
-        Assert.Equal("1,500", excel.Cell(4, "D6"));
-        Assert.Equal("예금", excel.Cell(5, "B2"));
-        Assert.Equal("600", excel.Cell(6, "F7"));
-        Assert.Equal(6, pdf.PdfPages("101"));
+        // 쪽 나눔이 현금의 마지막 줄에 떨어져도 현금의 누계를 닫고 예금은 제 잔액에서 시작한다
+        var (excel, pdf) = ReportRun.Both("계정별시산표", 6, r => { r.ds = ds; r.FKisu = "x"; r.Fdate = "2024-03-01"; r.Sdate = "2024-04-30"; }, r => r.SP_FA_GL("101"));
+        Assert.Equal(3, excel.Sheets().Length);
+        Assert.Equal("[ 월     계 ] ", excel.Cell(1, "B9"));
+        Assert.Equal("1,450", excel.Cell(2, "F7"));
+        Assert.Equal("500", excel.Cell(3, "F6"));
+        Assert.Equal("600", excel.Cell(3, "F9"));
+        Assert.Equal(3, pdf.PdfPages("101"));
     }
 
     [Fact]
@@ -214,11 +215,13 @@ public class AccountingReportTests
             new[] { "108", "외상매출금", "", "이 월", "거래처2", "1", "300", "0" },
             new[] { "108", "외상매출금", "2024-03-09", "매출", "거래처2", "1", "100", "0" });
         var ds = Fetch("SP_FA_CUST", d => d.SP_FA_CUST("108", "C1", "C9"));
-        var (excel, pdf) = ReportRun.Both("매출매입집계표", 4, r => { r.ds = ds; r.FKisu = "x"; r.Fdate = "2024-03-01"; r.Sdate = "2024-04-30"; }, r => r.SP_FA_CUST("108"));
-        Assert.Equal(4, excel.Sheets().Length);
-        Assert.Equal("1,150", excel.Cell(2, "F8"));
+        // 쪽 나눔이 거래처1 의 마지막 줄에 떨어져도 거래처마다 누계를 닫는다
+        var (excel, pdf) = ReportRun.Both("매출매입집계표", 5, r => { r.ds = ds; r.FKisu = "x"; r.Fdate = "2024-03-01"; r.Sdate = "2024-04-30"; }, r => r.SP_FA_CUST("108"));
+        Assert.Equal(3, excel.Sheets().Length);
+        Assert.Equal("1,150", excel.Cell(2, "F7"));
         Assert.Equal("거래처2", excel.Cell(3, "B2"));
-        Assert.Equal("400", excel.Cell(4, "F6"));
-        Assert.Equal(4, pdf.PdfPages("108"));
+        Assert.Equal("300", excel.Cell(3, "F6"));
+        Assert.Equal("400", excel.Cell(3, "F9"));
+        Assert.Equal(3, pdf.PdfPages("108"));
     }
 }
