@@ -67,11 +67,10 @@ namespace JaltaVio.ExcelClass
                     {
                         tot1d = 15;
                         // Service years of 1 or more earn a base of 15 days plus one extra day per
-                        // two years beyond the first. If the year value is fractional,
-                        // Convert.ToInt32 rounds halves to even. Examples: ye=5 gives (5-1)/2 = 2,
-                        // so 17 days in total; ye=4 gives 1.5, which rounds to 2; ye=6 gives 2.5,
-                        // which also rounds to 2.
-                        tot2d_ = Convert.ToInt32((Util.ConStrToNum(row["ye"].ToString()) - 1)/2);
+                        // two years beyond the first; the fraction is dropped. Examples: ye=5
+                        // gives (5-1)/2 = 2, so 17 days in total; ye=4 gives 1.5, so 1; ye=6
+                        // gives 2.5, so 2.
+                        tot2d_ = (int)((Util.ConStrToNum(row["ye"].ToString()) - 1)/2);
                     }
                     else
                     {
@@ -80,8 +79,9 @@ namespace JaltaVio.ExcelClass
                     }
                     sheet.Range[iRow, 6].NumberValue = tot1d;
                     sheet.Range[iRow, 7].NumberValue = tot2d_;
-                    // The 25-day ceiling applies only to the entitlement shown in column 8.
-                    // Columns 22 and 24 below still use the uncapped tot1d + tot2d_.
+                    // The 25-day ceiling applies to the entitlement in column 8 and to the
+                    // remaining days and allowance in columns 22 and 24; column 7 keeps the
+                    // uncapped extra days.
                     if (tot1d + tot2d_ < 25)
                     {
                         sheet.Range[iRow, 8].NumberValue = tot1d + tot2d_;
@@ -89,6 +89,7 @@ namespace JaltaVio.ExcelClass
                     else
                     {
                         sheet.Range[iRow, 8].NumberValue = 25;
+                        tot2d_ = 25 - tot1d;
                     }
                     // Used days are the sum of the twelve monthly columns A01 to A12. Every one of
                     // these columns must exist in the result set, or the row indexer throws. The

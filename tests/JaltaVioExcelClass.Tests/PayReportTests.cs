@@ -133,18 +133,22 @@ public class PayReportTests
     public void LeaveSettlementBreaksPages()
     {
         string cols = "fcomp emp_nm dt_ipsa gisan ye " + Seq("A", 12) + " tong";
-        ReportRun.Table("SP_year_HYUQ", cols,
-            cols.Split(' ').Select(c => c == "fcomp" ? "K1" : c == "emp_nm" ? "가" : c == "ye" ? "5" : c == "tong" ? "100000" : c.StartsWith("A") ? "1" : "2020-01-01").ToArray(),
-            cols.Split(' ').Select(c => c == "fcomp" ? "K1" : c == "emp_nm" ? "나" : c == "ye" ? "0.5" : c == "tong" ? "50000" : c.StartsWith("A") ? "0" : "2023-07-01").ToArray(),
-            cols.Split(' ').Select(c => c == "fcomp" ? "K1" : c == "emp_nm" ? "다" : c == "ye" ? "1" : c == "tong" ? "80000" : c.StartsWith("A") ? "2" : "2022-01-01").ToArray());
+        // 사용 일수는 1월 칸에 모두 둔다
+        string[] Emp(string nm, string ye, string tong, string used) => cols.Split(' ').Select(c => c == "fcomp" ? "K1" : c == "emp_nm" ? nm : c == "ye" ? ye
+            : c == "tong" ? tong : c == "A01" ? used : c.StartsWith("A") ? "0" : "2020-01-01").ToArray();
+        ReportRun.Table("SP_year_HYUQ", cols, Emp("가", "5", "100000", "12"), Emp("나", "0.5", "50000", "0"), Emp("다", "1", "80000", "24"),
+            Emp("라", "4", "50000", "10"), Emp("마", "25", "120000", "20"));
         var ds = DbconnTests.Db().SP_PAY_HYU("K1", "2024-01-01", "2024-12-31", "1");
         var (excel, pdf) = ReportRun.Both("휴가정산", 3, r => Company(r, ds, null), r => r.SP_RPT_HYU1("2024", "2024-12-31"));
-        Assert.Equal(new[] { "휴가정산_1", "휴가정산_2" }, excel.Sheets());
+        Assert.Equal(new[] { "휴가정산_1", "휴가정산_2", "휴가정산_3" }, excel.Sheets());
         Assert.Equal("2024년도 유급휴가 사용대장", excel.Cell(2, "A1"));
         Assert.Equal("17", excel.Cell(1, "H6"));
         Assert.Equal("500000", excel.Cell(1, "X6"));
         Assert.Equal("-9", excel.Cell(2, "V6"));
-        Assert.Equal("-220000", excel.Cell(2, "X7"));
-        Assert.Equal(2, pdf.PdfPages("2024"));
+        // 4년은 16일(2년마다 하루, 끝수는 버림), 25년은 25일 상한이 남은 일수와 수당에도 걸린다
+        Assert.Equal("16", excel.Cell(2, "H7"));
+        Assert.Equal("5", excel.Cell(3, "V6"));
+        Assert.Equal("680000", excel.Cell(3, "X7"));
+        Assert.Equal(3, pdf.PdfPages("2024"));
     }
 }
