@@ -84,8 +84,7 @@ namespace JaltaVio.ExcelClass
             }
 
             // Must run after the sheet is filled. In PDF mode it saves the filled sheet as
-            // "name_tel_급여_workid" under 급여배포, then adds a new sheet copied from the template
-            // sheet.
+            // "name_tel_급여_workid" under 급여배포.
             void proc_pageskip(string tel)
             {
                 string pdfPath;
@@ -97,9 +96,6 @@ namespace JaltaVio.ExcelClass
                     pdfPath = FSMain.ExePath + "급여배포\\" + newSheetname + ".PDF";
                     sheet_SaveToPdf(pdfPath, cpdf4, true);
                 }
-                sumcnt++;
-                newSheetname = tel + "_" + Title + "_" + workid_;
-                addSheet_new(sheetname, newSheetname);
             }
 
             // Writes the item labels into columns A and E. Every row of ds0 overwrites the same
@@ -283,6 +279,11 @@ namespace JaltaVio.ExcelClass
                     }
                     else
                     {
+                        // Each employee gets a sheet copied from the clean template, named before
+                        // it is filled.
+                        sumcnt++;
+                        newSheetname = row["emp_nm"].ToString() + "_" + row["tel"].ToString() + "_" + Title + "_" + workid_;
+                        addSheet_new(sheetname, newSheetname);
                         proc_head(0);
                         proc_detail(row, 0);
                         proc_pageskip(row["emp_nm"].ToString() + "_" + row["tel"].ToString());

@@ -81,7 +81,12 @@ public class PayReportTests
     [Fact]
     public void PaySlipsGoToEachEmployee()
     {
-        var ds = Pay(3); var ds0 = Items();
+        // 사원1 은 월급제, 사원3 은 시급제
+        var rows = Enumerable.Range(1, 3).Select(Employee).ToArray();
+        int type = Array.IndexOf(PayColumns.Split(' '), "knro_type1");
+        rows[0][type] = "월급제"; rows[2][type] = "시급제";
+        ReportRun.Table("SP_PAY_LIST1", PayColumns, rows);
+        var ds = DbconnTests.Db().SP_PAY_LIST1("K1", "2024", "03", "1", "2"); var ds0 = Items();
         var (excel, pdf) = ReportRun.Both("급여", 3, r => Company(r, ds, ds0), r => { Directory.CreateDirectory(FSMain.ExePath + "급여배포"); r.SP_RPT_KB_LIST1("2024-03", "2024-03-25", new[] { "E2" }); });
         Assert.Equal(new[] { "사원1_010-1_급여_2024-03.PDF", "사원3_010-3_급여_2024-03.PDF" },
             Directory.GetFiles(Path.Combine(pdf.Dir, "급여배포")).Select(Path.GetFileName).OrderBy(n => n));
@@ -89,6 +94,12 @@ public class PayReportTests
         Assert.Equal(new[] { "사원1_010-1_급여_2024-03", "사원3_010-3_급여_2024-03" }, excel.Sheets());
         Assert.Equal("kong01명", excel.Cell(1, "E7"));
         Assert.Equal("2024년 04월 25일", excel.Cell(1, "G4"));
+        // 시트마다 제 사원의 명세서이고, 시급제 명세서에 월급제 사원의 B12 가 남지 않는다
+        Assert.Equal("사원1", excel.Cell(1, "B4"));
+        Assert.Equal("100.0", excel.Cell(1, "B12"));
+        Assert.Equal("사원3", excel.Cell(2, "B4"));
+        Assert.Equal("300.0", excel.Cell(2, "B7"));
+        Assert.Equal("", excel.Cell(2, "B12"));
     }
 
     [Fact]
