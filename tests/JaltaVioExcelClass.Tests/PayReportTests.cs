@@ -21,9 +21,12 @@ public class PayReportTests
         : new[] { "jikkb", "knmu_jangso", "knro_type1", "payment", "div_tae", "upmu_desc", "addr", "bankname", "kaebun" }.Contains(c) ? c + n
         : (n * 100).ToString()).ToArray();
 
-    static DataSet Pay(int employees)
+    /// edit 는 표에 넣기 전에 행을 고친다
+    static DataSet Pay(int employees, Action<string[][]> edit = null)
     {
-        ReportRun.Table("SP_PAY_LIST1", PayColumns, Enumerable.Range(1, employees).Select(Employee).ToArray());
+        var rows = Enumerable.Range(1, employees).Select(Employee).ToArray();
+        edit?.Invoke(rows);
+        ReportRun.Table("SP_PAY_LIST1", PayColumns, rows);
         return DbconnTests.Db().SP_PAY_LIST1("K1", "2024", "03", "1", "2");
     }
 
@@ -82,11 +85,8 @@ public class PayReportTests
     public void PaySlipsGoToEachEmployee()
     {
         // 사원1 은 월급제, 사원3 은 시급제
-        var rows = Enumerable.Range(1, 3).Select(Employee).ToArray();
         int type = Array.IndexOf(PayColumns.Split(' '), "knro_type1");
-        rows[0][type] = "월급제"; rows[2][type] = "시급제";
-        ReportRun.Table("SP_PAY_LIST1", PayColumns, rows);
-        var ds = DbconnTests.Db().SP_PAY_LIST1("K1", "2024", "03", "1", "2"); var ds0 = Items();
+        var ds = Pay(3, rows => { rows[0][type] = "월급제"; rows[2][type] = "시급제"; }); var ds0 = Items();
         var (excel, pdf) = ReportRun.Both("급여", 3, r => Company(r, ds, ds0), r => { Directory.CreateDirectory(FSMain.ExePath + "급여배포"); r.SP_RPT_KB_LIST1("2024-03", "2024-03-25", new[] { "E2" }); });
         Assert.Equal(new[] { "사원1_010-1_급여_2024-03.PDF", "사원3_010-3_급여_2024-03.PDF" },
             Directory.GetFiles(Path.Combine(pdf.Dir, "급여배포")).Select(Path.GetFileName).OrderBy(n => n));
