@@ -75,6 +75,7 @@ namespace UpdateTORNEVEL3
                     if (!data.Contains("code="))
                     {
                         MessageBox.Show($"서버Url error  : {GV_UPGRADE_URL}{File0}");
+                        IsClose = false;
                         return;
                     }
 
@@ -114,6 +115,7 @@ namespace UpdateTORNEVEL3
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message.ToString());
+                IsClose = false;
             }
         }
 
@@ -139,6 +141,7 @@ namespace UpdateTORNEVEL3
                     if (!data.Contains("code="))
                     {
                         MessageBox.Show($"서버Url error  : {GV_UPGRADE_URL}{File0}");
+                        IsClose = false;
                         return;
                     }
 
@@ -193,6 +196,7 @@ namespace UpdateTORNEVEL3
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message.ToString());
+                IsClose = false;
             }
         }
 
@@ -237,6 +241,7 @@ namespace UpdateTORNEVEL3
             {
                 result = false;
                 MessageBox.Show("오류 : " + ex.Message);
+                IsClose = false;
             }
 
             return result;
@@ -248,6 +253,12 @@ namespace UpdateTORNEVEL3
             string file = ((WebClient)sender).QueryString["file"];
             string zipfile = ExePath + file;
             string destPath = ExePath + file.Substring(0, file.Length - 4);
+            if (e.Error != null)
+            {
+                MessageBox.Show("오류 : " + e.Error.Message);
+                IsClose = false;
+                return;
+            }
             if (file.Contains(".exe"))
             {
                 MessageBox.Show("업데이트할자료가 있습니다.프로그램을 다시 설치 합니다!");
@@ -299,6 +310,7 @@ namespace UpdateTORNEVEL3
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message + "\r\n압축 해제 실패");
+                IsClose = false;
             }
         }
 
@@ -341,6 +353,7 @@ namespace UpdateTORNEVEL3
                     }
                 }
             }
+            IsClose = false;
         }
 
         public void kill_process_do(string exename)
@@ -390,10 +403,9 @@ namespace UpdateTORNEVEL3
             string ExePath_ = Application.StartupPath + @"\";
             try
             {
-                var ret = Registry.CurrentUser.CreateSubKey("Software")
-                          .CreateSubKey("UpdateTORNEVEL3");
-                ret.SetValue("path", ExePath_); //key에 UpdateDpErp패스 입력
-                ret.Close();
+                using (var sw = Registry.CurrentUser.CreateSubKey("Software"))
+                using (var ret = sw.CreateSubKey("UpdateTORNEVEL3"))
+                    ret.SetValue("path", ExePath_); //key에 UpdateDpErp패스 입력
             }
             catch (Exception)
             {

@@ -63,6 +63,7 @@ public class UpdaterTests
             r.Serve();
             File.WriteAllText(Path.Combine(r.Site, "updateServer.txt"), "ExeFile=ServerBinA\\TORNEVEL3.exe");
             r.Run(15);
+            Assert.True(r.Ended);
             Assert.Equal(new[] { "서버Url error  : http://127.0.0.1/updateServer.txt" }, r.Messages);
         }
     }
@@ -132,8 +133,36 @@ public class UpdaterTests
         {
             r.Serve("--extra", "../밖.txt=x");
             r.Run(15);
+            Assert.True(r.Ended);
             Assert.Contains("압축 항목 경로가 대상 폴더를 벗어납니다 : ../밖.txt", r.Messages);
             Assert.False(File.Exists(Path.Combine(r.Install, "밖.txt")));
+        }
+    }
+
+    [Fact]
+    public void FailedDownloadShowsErrorAndEndsWithoutUnpacking()
+    {
+        using (var r = new UpdaterRun())
+        {
+            r.Serve();
+            File.Delete(Path.Combine(r.Site, "ServerBinA.zip"));
+            r.Run(15);
+            Assert.True(r.Ended);
+            Assert.Contains(r.Messages, m => m.StartsWith("오류 : ") && m.Contains("404"));
+            Assert.DoesNotContain(r.Messages, m => m.Contains("압축 해제 실패"));
+        }
+    }
+
+    [Fact]
+    public void UpdateStillOfAnotherVersionEndsWithoutStarting()
+    {
+        using (var r = new UpdaterRun())
+        {
+            r.Serve("--code", "3.0.0.2"); // 서버의 본 프로그램은 3.0.0.1
+            r.Run(15);
+            Assert.True(r.Ended);
+            Assert.Empty(r.Messages);
+            Assert.Equal("", r.Started(Path.Combine(r.Install, "ServerBinA")));
         }
     }
 
