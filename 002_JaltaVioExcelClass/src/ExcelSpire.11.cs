@@ -51,7 +51,7 @@ namespace JaltaVio.ExcelClass
                 addSheet_new(sheetname, newSheetname); // 새로운 시트 추가
                 int tot1d = 0;
                 int tot2d_ = 0;
-                int tot1du = 0;
+                double tot1du = 0;
                 cnt = 1;
                 int rowcnt = 1;
                 foreach (DataRow row in ds.Tables[0].Rows)
@@ -92,9 +92,9 @@ namespace JaltaVio.ExcelClass
                         tot2d_ = 25 - tot1d;
                     }
                     // Used days are the sum of the twelve monthly columns A01 to A12. Every one of
-                    // these columns must exist in the result set, or the row indexer throws. The
-                    // sum is converted to int, so fractional days are rounded.
-                    tot1du = Convert.ToInt32( Util.ConStrToNum(row["A01"].ToString()) + Util.ConStrToNum(row["A02"].ToString()) + Util.ConStrToNum(row["A03"].ToString()) + Util.ConStrToNum(row["A04"].ToString())  + Util.ConStrToNum(row["A05"].ToString()) + Util.ConStrToNum(row["A06"].ToString())
+                    // these columns must exist in the result set, or the row indexer throws. Half
+                    // days are kept, so 10.5 used days leave 5.5 of 16.
+                    tot1du = ( Util.ConStrToNum(row["A01"].ToString()) + Util.ConStrToNum(row["A02"].ToString()) + Util.ConStrToNum(row["A03"].ToString()) + Util.ConStrToNum(row["A04"].ToString())  + Util.ConStrToNum(row["A05"].ToString()) + Util.ConStrToNum(row["A06"].ToString())
                     + Util.ConStrToNum(row["A07"].ToString()) + Util.ConStrToNum(row["A08"].ToString()) + Util.ConStrToNum(row["A09"].ToString()) + Util.ConStrToNum(row["A10"].ToString()) + Util.ConStrToNum(row["A11"].ToString()) + Util.ConStrToNum(row["A12"].ToString())
                         );
                     sheet.Range[iRow, 21].NumberValue = tot1du;
@@ -403,7 +403,7 @@ namespace JaltaVio.ExcelClass
         {
             if (cnt >= skiprow)
             {
-                if (pdf__.Equals("PDF"))
+                if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
                 {
                     newSheetname = Title + "_" + accnm + "_" + sumcnt.ToString();
                     string pdfFile = FSMain.ExePath + "PDFDay\\" + newSheetname + ".PDF";
@@ -535,7 +535,7 @@ namespace JaltaVio.ExcelClass
             // The month total row is written and counted like a data row before the page check, so
             // it can itself fill the page and trigger a break.
             sheet.Range[iRow, 2].Text = display_kewytitle("월계");
-            sheet.Range[iRow, 3].Style.HorizontalAlignment = HorizontalAlignType.Center;
+            sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             sheet.Range[iRow, 5].NumberValue = tot1;
             sheet.Range[iRow, 9].NumberValue = tot2;
             cnt++;
@@ -655,7 +655,7 @@ namespace JaltaVio.ExcelClass
         private void WriteSpendingTotal(ref double tot1, ref double tot2,ref double tot3,  ref int sumcnt, ref string title1, ref string title2, ref string workid_,   ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             sheet.Range[iRow, 2].Text = display_kewytitle("월계");
-            sheet.Range[iRow, 3].Style.HorizontalAlignment = HorizontalAlignType.Center;
+            sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             sheet.Range[iRow, 5].NumberValue = tot1;
             sheet.Range[iRow, 7].NumberValue = tot2;
             sheet.Range[iRow, 9].NumberValue = tot3;

@@ -185,7 +185,7 @@ namespace JaltaVio.ExcelClass
                 foreach (DataRow rr in ds.Tables[0].Rows)
                 {
                     // FKisu is overwritten with the account name for each row; it is used to name
-                    // the per-account sheet and PDF.
+                    // the per-account sheet. A finished account's PDF takes the name in savepostdate.
                     this.FKisu = rr["Acnt_Name"].ToString();
                     // Each new account starts a new sheet: counters, row position and running
                     // balance m_acctot reset, so balances never carry between accounts.
@@ -194,7 +194,7 @@ namespace JaltaVio.ExcelClass
                         // The previous account's sheet is exported when it had at least one row.
                         if (pdf__.Equals("PDF") && savepostdate.Length > 1 && cntw > 0)
                         {
-                            newSheetname = Title  + "_" + FKisu  + "_" + sumcnt;
+                            newSheetname = Title  + "_" + savepostdate  + "_" + sumcnt;
                             string strFNm = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";
                             sheet_SaveToPdf(strFNm, cpdf4 ,true);
                         }

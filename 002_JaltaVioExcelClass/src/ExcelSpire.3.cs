@@ -190,8 +190,8 @@ namespace JaltaVio.ExcelClass
 
                     // On an account change the totals of the old account are written first, and
                     // only then reset; changing this order would put the new account's amounts on
-                    // the old page.
-                    if (oldAccId != dr["Acc_Id"].ToString())
+                    // the old page. The first row only fills the first sheet.
+                    if (oldAccId != dr["Acc_Id"].ToString() && i > 0)
                     {
                         sheet.Range[26, 2].NumberValue = dAmt_J1;
                         sheet.Range[26, 6].Text        = display_kewytitle("계");
@@ -204,14 +204,13 @@ namespace JaltaVio.ExcelClass
                         range = sheet.Range["A26:Y27"];
                         set_range_round(range,"5");
 
-                        if (pdf__.Equals("PDF"))
+                        if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
                         {
                             sheet.Range[34, 2].NumberValue = dAmt_J1;
                             sheet.Range[34, 12].NumberValue = dAmt_D1;
                             // accnm already holds the new row's Acc_Id here, so the exported file
-                            // of the finished page is named after the next account, not the one it
-                            // shows.
-                            newSheetname = Title + "_" + accnm + "_" + sumcnt.ToString();
+                            // of the finished page is named after oldAccId, the account it shows.
+                            newSheetname = Title + "_" + oldAccId + "_" + sumcnt.ToString();
                             string strPath = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";
                             sheet_SaveToPdf(strPath, cpdf4, true);
                         }
@@ -279,7 +278,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(range, "5");
 
 
-            if (pdf__.Equals("PDF"))
+            if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
             {
                 newSheetname = Title + "_" + Fdate +  "_" + sumcnt.ToString();
                 string strPath = FSMain.ExePath + @"PDFDay\" + newSheetname + ".PDF";

@@ -169,7 +169,7 @@ namespace JaltaVio.ExcelClass
                 // The template sheet is removed before saving, so the saved workbook holds only
                 // the generated sheet added by addSheet_new.
                 workbook.Worksheets.Remove(Title);
-                workbook.SaveToFile(InputFile, ExcelVersion.Version97to2003);
+                workbook.SaveToFile(InputFile, ExcelVersion.Version2010);
                 free_excel();
 
             }
@@ -319,7 +319,7 @@ namespace JaltaVio.ExcelClass
 
             {
                 workbook.Worksheets.Remove(Title);
-                workbook.SaveToFile(InputFile, ExcelVersion.Version97to2003);
+                workbook.SaveToFile(InputFile, ExcelVersion.Version2010);
                 free_excel();
 
             }
@@ -457,7 +457,7 @@ namespace JaltaVio.ExcelClass
 
             {
                 workbook.Worksheets.Remove(Title);
-                workbook.SaveToFile(InputFile, ExcelVersion.Version97to2003);
+                workbook.SaveToFile(InputFile, ExcelVersion.Version2010);
                 free_excel();
 
             }
@@ -611,7 +611,7 @@ namespace JaltaVio.ExcelClass
 
             {
                 workbook.Worksheets.Remove(Title);
-                workbook.SaveToFile(InputFile, ExcelVersion.Version97to2003);
+                workbook.SaveToFile(InputFile, ExcelVersion.Version2010);
                 free_excel();
 
             }

@@ -440,7 +440,7 @@ namespace JaltaVio.ExcelClass
                     double SUM1 = Util.ConStrToDou(ROw["kum"].ToString()) + Util.ConStrToDou(ROw["vat"].ToString());
 
                     sheet.Range[iRow, 1].Text = ROw["KwonNo"].ToString().Trim() + "/" + ROw["HoNo1"].ToString().Trim();
-                    sheet.Range[iRow, 2].Text = ROw["BalDate"].ToString().Substring(0, 10);
+                    sheet.Range[iRow, 2].Text = ROw["BalDate"].ToString().Length > 10 ? ROw["BalDate"].ToString().Substring(0, 10) : ROw["BalDate"].ToString();
                     sheet.Range[iRow, 3].Text = ROw["Jepum_Name"].ToString();
                     sheet.Range[iRow, 4].NumberValue = Util.ConStrToNum(ROw["Su"].ToString());
                     sheet.Range[iRow, 5].NumberValue = Util.ConStrToNum(ROw["kum"].ToString());
@@ -461,7 +461,7 @@ namespace JaltaVio.ExcelClass
                     kum1_mon = kum1_mon + Util.ConStrToDou(ROw["kum"].ToString());
                     vat1_mon = vat1_mon + Util.ConStrToDou(ROw["vat"].ToString());
                     sum1_mon = kum1_mon + vat1_mon;
-                    QIYW = ROw["BalDate"].ToString().Substring(0, 7);
+                    if (ROw["BalDate"].ToString().Length > 8) QIYW = ROw["BalDate"].ToString().Substring(0, 7);
 
                     ++iRow;
                     ++cnt;

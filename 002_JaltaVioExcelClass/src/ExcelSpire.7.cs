@@ -120,7 +120,7 @@ namespace JaltaVio.ExcelClass
             sheet.Range["E13"].NumberValue = totkum + totvat;
             sheet.Range["E44"].NumberValue = totkum + totvat;
 
-            if (pdf__.Equals("PDF")) // pdf 생성 일단위로 생성
+            if (pdf__.Equals("PDF") || pdf__.Equals("PRINT")) // pdf 생성 일단위로 생성
             {
                 // The PDF name uses Fdate, not workid_, so reports run for the same start date
                 // write to the same PDFDay file.
@@ -128,9 +128,7 @@ namespace JaltaVio.ExcelClass
                 string pder = FSMain.ExePath + "PDFDay\\" + newSheetname + ".PDF";
                 sheet_SaveToPdf(pder,cpdf4,true);
             }
-            // "PRINT" also merges sDayPdf, but only the "PDF" branch above writes a day file, so
-            // with "PRINT" the merge uses whatever sDayPdf already holds after the Clear at the
-            // start.
+            // "PRINT" writes the day files like "PDF" and merges them the same way.
             if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
             {
                 DevPdf.PDFFile_Union(sDayPdf, InputFilePDF, false);

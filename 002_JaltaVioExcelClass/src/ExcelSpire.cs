@@ -202,7 +202,7 @@ namespace JaltaVio.ExcelClass
         public void sheet_SaveToPdf(string folder_, bool cpdf_, bool saveList_=true)
         {
 
-            if (pdf__.Equals("PDF"))
+            if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
             {
                 if (saveList_)
                 {
@@ -213,8 +213,8 @@ namespace JaltaVio.ExcelClass
                 {
                     sheet.SaveToPdf(folder_);
                 }
-                // The first condition can never hold inside this block, so this runs exactly when
-                // cpdf_ is false. The file is then always overwritten, scaled to fit the page.
+                // This runs for PRINT, or when cpdf_ is false. The file is then always
+                // overwritten, scaled to fit the page.
                 if ((!pdf__.Equals("PDF")) || (!cpdf_))
                 {
                     workbook.ConverterSetting.SheetFitToPage = true;

@@ -208,14 +208,14 @@ namespace JaltaVio.ExcelClass
                     this.sheet.Range["E13"].NumberValue = page.totkum + page.totvat;
                     this.sheet.Range["E44"].NumberValue = page.totkum + page.totvat;
                     
-                if (pdf__.Equals("PDF"))
+                if (pdf__.Equals("PDF") || pdf__.Equals("PRINT"))
                 {
                     page.newSheetname = Title + "_" + page.accnm + "_" + page.sumcnt.ToString();
                     string filePath = FSMain.ExePath + @"PDFDay\" + page.newSheetname + ".PDF";
                     sheet_SaveToPdf(filePath, cpdf4, true);
                 }
-                // The totals are written and the counters reset in both modes; only the PDF save
-                // is PDF-only.
+                // The totals are written and the counters reset in every mode; only the PDF save
+                // is for PDF and PRINT.
                 page.cnt = 1;
                 page.sumcnt++;
                 page.iRow = 17;

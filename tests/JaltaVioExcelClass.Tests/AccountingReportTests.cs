@@ -168,12 +168,18 @@ public class AccountingReportTests
             new[] { "A1", "A1-2", "1", "2024-03-03", "30", "500", "비품", "0", "출금", "거래처2", "본사" });
         var ds = Fetch("SP_FA_ACCSH_SLIP", d => d.SP_FA_ACCSH_SLIP("A1", "A9"));
         var (excel, pdf) = ReportRun.Both("전표", 3, r => { r.ds = ds; r.Fdate = "2024-03-01"; }, r => r.SP_FA_ACCSH_SLIP("A1"));
-        Assert.Equal(new[] { "전표_A1_2", "전표_A1-1_3", "전표_A1-1_4", "전표_A1-2_5" }, excel.Sheets());
-        Assert.Equal("입  금  전  표", excel.Cell(2, "A2"));
-        Assert.Equal("1100", excel.Cell(3, "L26"));
-        Assert.Equal("출  금  전  표", excel.Cell(4, "A2"));
-        Assert.Equal("비품", excel.Cell(4, "F8"));
-        Assert.Equal(4, pdf.PdfPages("A1"));
+        // 첫 행의 계정이 workid 와 달라도 빈 첫 장은 생기지 않는다
+        Assert.Equal(new[] { "전표_A1_2", "전표_A1-1_3", "전표_A1-2_4" }, excel.Sheets());
+        Assert.Equal("입  금  전  표", excel.Cell(1, "A2"));
+        Assert.Equal("1100", excel.Cell(2, "L26"));
+        Assert.Equal("출  금  전  표", excel.Cell(3, "A2"));
+        Assert.Equal("비품", excel.Cell(3, "F8"));
+        Assert.Equal(3, pdf.PdfPages("A1"));
+        // PRINT 도 PDF 모드처럼 쪽마다 PDF 를 쓰고 합친다
+        var print = new ReportRun("전표", "PRINT", 3);
+        print.Report.ds = ds;
+        print.Report.SP_FA_ACCSH_SLIP("A1");
+        Assert.Equal(3, print.PdfPages("A1"));
     }
 
     [Fact]

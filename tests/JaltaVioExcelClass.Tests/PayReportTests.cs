@@ -148,7 +148,7 @@ public class PayReportTests
         string[] Emp(string nm, string ye, string tong, string used) => cols.Split(' ').Select(c => c == "fcomp" ? "K1" : c == "emp_nm" ? nm : c == "ye" ? ye
             : c == "tong" ? tong : c == "A01" ? used : c.StartsWith("A") ? "0" : "2020-01-01").ToArray();
         ReportRun.Table("SP_year_HYUQ", cols, Emp("가", "5", "100000", "12"), Emp("나", "0.5", "50000", "0"), Emp("다", "1", "80000", "24"),
-            Emp("라", "4", "50000", "10"), Emp("마", "25", "120000", "20"));
+            Emp("라", "4", "50000", "10.5"), Emp("마", "25", "120000", "20"));
         var ds = DbconnTests.Db().SP_PAY_HYU("K1", "2024-01-01", "2024-12-31", "1");
         var (excel, pdf) = ReportRun.Both("휴가정산", 3, r => Company(r, ds, null), r => r.SP_RPT_HYU1("2024", "2024-12-31"));
         Assert.Equal(new[] { "휴가정산_1", "휴가정산_2", "휴가정산_3" }, excel.Sheets());
@@ -158,8 +158,10 @@ public class PayReportTests
         Assert.Equal("-9", excel.Cell(2, "V6"));
         // 4년은 16일(2년마다 하루, 끝수는 버림), 25년은 25일 상한이 남은 일수와 수당에도 걸린다
         Assert.Equal("16", excel.Cell(2, "H7"));
+        // 반차는 반올림하지 않는다: 16일 중 10.5일을 쓰면 5.5일이 남는다
+        Assert.Equal("5.5", excel.Cell(2, "V7"));
         Assert.Equal("5", excel.Cell(3, "V6"));
-        Assert.Equal("680000", excel.Cell(3, "X7"));
+        Assert.Equal("655000", excel.Cell(3, "X7"));
         Assert.Equal(3, pdf.PdfPages("2024"));
     }
 }

@@ -209,14 +209,17 @@ public class SalesReportTests
             new[] { "거래처1", "2024-03-02", "1000", "100", "1", "1", "제품1", "10" },
             new[] { "거래처1", "2024-03-09", "2000", "200", "1", "2", "제품2", "20" },
             new[] { "거래처1", "2024-04-01", "3000", "300", "1", "3", "제품1", "30" },
-            new[] { "거래처1", "2024-04-11", "500", "50", "1", "4", "제품3", "5" });
+            new[] { "거래처1", "2024-04-11", "500", "50", "1", "4", "제품3", "5" },
+            new[] { "거래처1", "20240412", "100", "10", "1", "5", "제품3", "1" });
         var ds = Fetch(d => d.SP_SD_VAT_Print_List("2024-03-01", "2024-04-30", "C1", "C9"));
         var (excel, pdf) = ReportRun.Both("거래처별세금계산서내역출력", 6, r => { Period(r, ds); r.FKisu = "x"; }, r => r.SP_SD_VAT_Print_List("C1"));
         Assert.Equal(new[] { "거래처별세금계산서내역출력_x_1", "거래처별세금계산서내역출력_거래처1_2" }, excel.Sheets());
         Assert.Equal("1/2", excel.Cell(1, "A7"));
         Assert.Equal("3300", excel.Cell(1, "G8"));
-        Assert.Equal("3850", excel.Cell(2, "G7"));
-        Assert.Equal("7150", excel.Cell(2, "G8"));
+        // 8자리 날짜(yyyyMMdd)도 그대로 적히고 4월 월계에 더해진다
+        Assert.Equal("20240412", excel.Cell(2, "B6"));
+        Assert.Equal("3960", excel.Cell(2, "G8"));
+        Assert.Equal("7260", excel.Cell(2, "G9"));
         Assert.Equal(2, pdf.PdfPages("C1"));
     }
 
@@ -241,12 +244,11 @@ public class SalesReportTests
         Assert.Equal("거래처2", excel.Cell(2, "D39"));
         Assert.Equal("220", excel.Cell(2, "N59"));
         Assert.Equal(2, pdf.PdfPages("S1"));
-        // PRINT 는 날짜별 PDF 를 쓰지 않으므로 합칠 것도, 저장할 통합문서도 없다
+        // PRINT 도 PDF 모드처럼 전표마다 PDF 를 쓰고 합친다
         var print = new ReportRun("제품관리거래명세서", "PRINT", 20);
         print.Report.ds = ds;
         print.Report.RptPanA_Geore("S1");
-        Assert.Empty(System.IO.Directory.GetFiles(print.SaveFolder));
-        Assert.Empty(System.IO.Directory.GetFiles(System.IO.Path.Combine(print.Dir, "PDFDay")));
+        Assert.Equal(2, print.PdfPages("S1"));
     }
 
     [Fact]

@@ -94,15 +94,12 @@ namespace JaltaVio
         {
             try
             {
-                RegistryKey RegKey_Soft;
-                RegistryKey RegKey_Welvatec;
-                // Only the WELVATEC key is closed here; the Software key handle stays open until it
-                // is finalized.
-                RegKey_Soft = Registry.CurrentUser.CreateSubKey("Software");
-                RegKey_Welvatec = RegKey_Soft.CreateSubKey("WELVATEC");
-                RegKey_Welvatec.SetValue("email", email);
-                RegKey_Welvatec.SetValue("login", value);
-                RegKey_Welvatec.Close();
+                using (RegistryKey RegKey_Soft = Registry.CurrentUser.CreateSubKey("Software"))
+                using (RegistryKey RegKey_Welvatec = RegKey_Soft.CreateSubKey("WELVATEC"))
+                {
+                    RegKey_Welvatec.SetValue("email", email);
+                    RegKey_Welvatec.SetValue("login", value);
+                }
             }
             catch (System.Exception ex)
             {
