@@ -5,7 +5,7 @@
 set -eu
 cd "$(dirname "$0")/../.."
 .ci/setup-machine
-dotnet build 001_UpdateTORNEVEL3/UpdateTORNEVEL3.csproj -v q -nologo
+dotnet build UpdateTORNEVEL3/UpdateTORNEVEL3.csproj -v q -nologo
 dotnet build stubs/TORNEVEL3/TORNEVEL3.csproj -v q -nologo
 inst=${1:-/tmp/UpdateTORNEVEL3}
 site=$(mktemp -d)
@@ -15,8 +15,8 @@ server=$!
 trap 'kill $server' EXIT
 sleep 1
 rm -rf "$inst" && mkdir -p "$inst"
-cp 001_UpdateTORNEVEL3/bin/Debug/net48/{UpdateTORNEVEL3.exe,DotNetZip.dll} "$inst"
-sed 's#https://updates.example/#http://127.0.0.1/#' 001_UpdateTORNEVEL3/bin/Debug/net48/UpdateTORNEVEL3.exe.config > "$inst/UpdateTORNEVEL3.exe.config"
+cp UpdateTORNEVEL3/bin/Debug/net48/{UpdateTORNEVEL3.exe,DotNetZip.dll} "$inst"
+sed 's#https://updates.example/#http://127.0.0.1/#' UpdateTORNEVEL3/bin/Debug/net48/UpdateTORNEVEL3.exe.config > "$inst/UpdateTORNEVEL3.exe.config"
 (cd "$inst" && MONO_IOMAP=all xvfb-run -a mono UpdateTORNEVEL3.exe)
 echo "installed into $inst:"; find "$inst" -type f | sort
 echo "main program started: $(cat "$inst/ServerBinA/started.txt")"

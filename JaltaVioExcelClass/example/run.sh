@@ -5,12 +5,12 @@
 set -eu
 cd "$(dirname "$0")/../.."
 .ci/setup-machine
-dotnet build 002_JaltaVioExcelClass/example/JaltaVioExample.csproj -v q -nologo
+dotnet build JaltaVioExcelClass/example/JaltaVioExample.csproj -v q -nologo
 python3 stubs/sqlserver/tds_server.py --load stubs/sqlserver/sample.sql > /tmp/tds-stand-in.log 2>&1 &
 tds=$!
 trap 'kill $tds' EXIT
 sleep 1
-cd 002_JaltaVioExcelClass/example/bin/Debug/net48
+cd JaltaVioExcelClass/example/bin/Debug/net48
 if [ -n "${DISPLAY:-}" ]; then
   MONO_IOMAP=all mono JaltaVioExample.exe
 else
