@@ -546,7 +546,7 @@ namespace JaltaVio.ExcelClass
             tot2 = 0;
             NextMonthlyPage(ref tot1, ref tot2, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname);
         }
-        private void NextProposalPage(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void NextJepumSilPage(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             if (cnt >= skiprow)
             {
@@ -568,7 +568,7 @@ namespace JaltaVio.ExcelClass
             }
         }
         //품의서
-        private void WriteProposalTotal(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void WriteJepumSilTotal(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             sheet.Range[iRow, 2].Text = display_kewytitle("계");
             sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
@@ -583,10 +583,10 @@ namespace JaltaVio.ExcelClass
             tot1 = 0;
             tot2 = 0;
             tot3 = 0;
-            NextProposalPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref title1,ref title2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
+            NextJepumSilPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref title1,ref title2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
         }
         //경비집계표
-        private void NextExpensePage(ref double tot1, ref double tot2, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void NextCustListPage(ref double tot1, ref double tot2, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             if (cnt >= skiprow)
             {
@@ -609,7 +609,7 @@ namespace JaltaVio.ExcelClass
         }
 
         //경비집계표
-        private void WriteExpenseTotal(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void WriteCustListTotal(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref string SlipNo, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             sheet.Range[iRow, 2].Text = display_kewytitle("월계");
             sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
@@ -623,11 +623,11 @@ namespace JaltaVio.ExcelClass
             tot1 = 0;
             tot2 = 0;
             tot3 = 0;
-            NextExpensePage(ref tot1, ref tot2, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
+            NextCustListPage(ref tot1, ref tot2, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
         }
         //지출
         //Footr저장
-        private void NextSpendingPage(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void NextCustSilPage(ref double tot1, ref double tot2, ref double tot3, ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             if (cnt >= skiprow)
             {
@@ -652,7 +652,7 @@ namespace JaltaVio.ExcelClass
         }
 
         //지출
-        private void WriteSpendingTotal(ref double tot1, ref double tot2,ref double tot3,  ref int sumcnt, ref string title1, ref string title2, ref string workid_,   ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void WriteCustSilTotal(ref double tot1, ref double tot2,ref double tot3,  ref int sumcnt, ref string title1, ref string title2, ref string workid_,   ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             sheet.Range[iRow, 2].Text = display_kewytitle("월계");
             sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
@@ -666,10 +666,10 @@ namespace JaltaVio.ExcelClass
             tot1 = 0;
             tot2 = 0;
             tot3 = 0;
-            NextSpendingPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
+            NextCustSilPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname);
         }
         //법인카드
-        private void NextCardPage(ref double tot1,ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string newSheetname)
+        private void NextStockPage(ref double tot1,ref int sumcnt, ref string title1, ref string title2, ref string workid_, ref int cnt, ref int iRow, ref string newSheetname)
         {
             if (cnt >= skiprow)
             {
@@ -690,7 +690,7 @@ namespace JaltaVio.ExcelClass
             }
         }
         //매입세액불공제 현황
-        private void NextTaxExemptPage(ref double tot1, ref double tot2,ref int sumcnt, ref int cntw,ref string title1, ref string title2, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
+        private void NextStockListPage(ref double tot1, ref double tot2,ref int sumcnt, ref int cntw,ref string title1, ref string title2, ref int cnt, ref int iRow, ref string kewytitle, ref string newSheetname)
         {
             if (cnt >= skiprow)
             {

@@ -10,7 +10,7 @@ namespace JaltaVio.ExcelClass
         /// Called before each data row. When the page is full, it closes the sheet and opens the
         /// next one with the same headings.
         /// </summary>
-        void bj(ref WeeklyTitlePageState2 page)
+        void NextVatListPage(ref WeeklyTitlePageState2 page)
         {
             if (page.cnt >= skiprow)
             {
@@ -37,7 +37,7 @@ namespace JaltaVio.ExcelClass
                 sheet.Range[2, 5].Text = page.title1;
             }
         }
-        void bk(string tag, ref LedgerPageState page)
+        void NextLedgerPage(string tag, ref LedgerPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -57,26 +57,26 @@ namespace JaltaVio.ExcelClass
                 sheet.Range[2, 2].Text = FKisu;
             }
         }
-        void bl(string tag, ref LedgerPageState page)
+        void CloseLedgerAccount(string tag, ref LedgerPageState page)
         {
             // The order matters: the monthly total is written first, then the running total, which
-            // starts a new sheet. All sums are then cleared before bk runs. cnt is reset to 1 here
-            // too, so bk only starts a sheet if the count had been raised again.
-            bm("", ref page);
-            bn("", ref page);
+            // starts a new sheet. All sums are then cleared before NextLedgerPage runs. cnt is reset to 1 here
+            // too, so NextLedgerPage only starts a sheet if the count had been raised again.
+            WriteLedgerMonthTotal("", ref page);
+            WriteLedgerRunningTotal("", ref page);
             page.cnt = 1;
             page.mondebit = 0;
             page.monCredit = 0;
             page.totdebit = 0;
             page.totCredit = 0;
             page.rem = 0;
-            bk("", ref page);
+            NextLedgerPage("", ref page);
         }
-        void bm(string tag, ref LedgerPageState page)
+        void WriteLedgerMonthTotal(string tag, ref LedgerPageState page)
         {
-            // bk is called first so that, if the page is already full, the total line goes onto
+            // NextLedgerPage is called first so that, if the page is already full, the total line goes onto
             // the new sheet's first data row rather than past the last one.
-            bk("", ref page);
+            NextLedgerPage("", ref page);
             // The monthly total line is written only when the month had a nonzero debit or credit.
             // Either way the monthly sums are cleared, while the running sums and rem carry on.
             if (page.mondebit > 0 || page.monCredit > 0)
@@ -94,11 +94,11 @@ namespace JaltaVio.ExcelClass
             page.mondebit = 0;
             page.monCredit = 0;
         }
-        void bn(string tag, ref LedgerPageState page)
+        void WriteLedgerRunningTotal(string tag, ref LedgerPageState page)
         {
             // This checks for a full page before writing, so the running total never overflows the
             // page.
-            bk("", ref page);
+            NextLedgerPage("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
             this.sheet.Range[page.iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             this.sheet.Range[page.iRow, 4].Text = Util.ConDouToStr(page.totdebit);
@@ -107,10 +107,10 @@ namespace JaltaVio.ExcelClass
             CellRange range = this.sheet.Range["A" + page.iRow + ":F" + page.iRow];
             set_range_round(range, "5");
 
-            // bp advances iRow before deleting, so the total row written just above is kept. The
+            // TrimLedgerPage advances iRow before deleting, so the total row written just above is kept. The
             // PDF test then uses cnt, not cntw, so a sheet that holds only the total line is still
             // saved.
-            bp("", ref page);
+            TrimLedgerPage("", ref page);
             if (pdf__.Equals("PDF") && page.cnt > 0)
             {
                 page.newSheetname = Title + "_" + page.sumcnt.ToString();
@@ -126,7 +126,7 @@ namespace JaltaVio.ExcelClass
             page.sumcnt++;
             page.iRow = 6;
             page.newSheetname = Title + "_" + page.sumcnt.ToString();
-            // Unlike bk, this always starts a fresh sheet, so every running total ends its own
+            // Unlike NextLedgerPage, this always starts a fresh sheet, so every running total ends its own
             // page whether or not the page was full.
             addSheet_new(sheetname, page.newSheetname);
             sheet.Range[2, 4].Text = page.title1;
@@ -135,9 +135,9 @@ namespace JaltaVio.ExcelClass
             sheet.Range[2, 2].Text = page.FKisuNext;
         }
 
-        void bo(string tag, ref LedgerPageState page)
+        void WriteLedgerLastTotal(string tag, ref LedgerPageState page)
         {
-            bk("", ref page);
+            NextLedgerPage("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
             this.sheet.Range[page.iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             this.sheet.Range[page.iRow, 4].Text = Util.ConDouToStr(page.totdebit);
@@ -145,9 +145,9 @@ namespace JaltaVio.ExcelClass
             this.sheet.Range[page.iRow, 6].Text = Util.ConDouToStr(page.rem);
             CellRange range = this.sheet.Range["A" + page.iRow + ":F" + page.iRow];
             set_range_round(range, "5");
-            bp("", ref page);
+            TrimLedgerPage("", ref page);
         }
-        void bp(string tag, ref LedgerPageState page)
+        void TrimLedgerPage(string tag, ref LedgerPageState page)
         {
             page.iRow++;
             // Clears every unused data row from the row after the total line down to row skiprow +
@@ -157,11 +157,11 @@ namespace JaltaVio.ExcelClass
             this.sheet.DeleteRange(range);
             add_Footer(page.sumcnt);
         }
-        void bq(System.Data.DataRow row, ref SlipPageState page)
+        void NextSlipStatementPage(System.Data.DataRow row, ref SlipPageState page)
         {
             if (page.cnt >= skiprow)
             {
-                // Unlike bj and bk, this adds no footer and does not check cntw.
+                // Unlike NextVatListPage and NextLedgerPage, this adds no footer and does not check cntw.
                 if (pdf__.Equals("PDF"))
                 {
                     page.newSheetname = Title + "_" + page.accnm + "_" + page.sumcnt.ToString();
@@ -188,7 +188,7 @@ namespace JaltaVio.ExcelClass
 
             }
         }
-        void br(System.Data.DataRow row, ref SlipPageState page)
+        void CloseSlipStatement(System.Data.DataRow row, ref SlipPageState page)
         {
             string newslip = row["Slip_Num"].ToString();
             // Length > 2 keeps the first row, while slipnum is still empty or short, from closing
@@ -225,18 +225,18 @@ namespace JaltaVio.ExcelClass
                 addSheet_new(sheetname, page.newSheetname);
             }
         }
-        void bs(ref FourTotalPageState page)
+        void NextCustStatementPage(ref FourTotalPageState page)
         {
             if (page.cnt >= skiprow)
             {
-                bt(0, ref page);
+                WriteCustStatementSubtotal(0, ref page);
             }
         }
         /// <summary>
         /// With tag 0, a new sheet is opened and given its headings. Any other tag only closes the
         /// page, so it is meant for the last page.
         /// </summary>
-        void bt(int tag, ref FourTotalPageState page)
+        void WriteCustStatementSubtotal(int tag, ref FourTotalPageState page)
         {
             // The subtotal always goes on fixed row 21, and the page sums are cleared there, so
             // each page shows only its own subtotal.
@@ -272,7 +272,7 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[6, 1].Text = page.title2;
             }
         }
-        void bu(System.Data.DataRow row, ref WorkPageState3 page)
+        void NextCustTotPage(System.Data.DataRow row, ref WorkPageState3 page)
         {
             // The account name is written only on a page's first row, once cnt has been reset to
             // 1.
@@ -299,7 +299,7 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[2, 3].Text = "계정과목: " + page.workid_;                
             }
         }
-        void bv(string tag, ref LedgerPageState2 page)
+        void NextCustLedgerPage(string tag, ref LedgerPageState2 page)
         {
             if (page.cnt >= skiprow)
             {
@@ -319,21 +319,21 @@ namespace JaltaVio.ExcelClass
                 this.sheet.Range[2, 2].Text = FKisu;
             }
         }
-        void bw(string tag, ref LedgerPageState2 page)
+        void CloseCustLedgerAccount(string tag, ref LedgerPageState2 page)
         {
-            bx("", ref page);
-            bz("", ref page);
+            WriteCustLedgerMonthTotal("", ref page);
+            WriteCustLedgerRunningTotal("", ref page);
             page.cnt = 1;
             page.mondebit = 0;
             page.monCredit = 0;
             page.totdebit = 0;
             page.totCredit = 0;
             page.rem = 0;
-            bv("", ref page);
+            NextCustLedgerPage("", ref page);
         }
-        void bx(string tag, ref LedgerPageState2 page)
+        void WriteCustLedgerMonthTotal(string tag, ref LedgerPageState2 page)
         {
-            bv("", ref page);
+            NextCustLedgerPage("", ref page);
             if (page.mondebit > 0 || page.monCredit > 0)
             {
                 this.sheet.Range[page.iRow, 2].Text = display_kewytitle("월계");
@@ -349,9 +349,9 @@ namespace JaltaVio.ExcelClass
             page.mondebit = 0;
             page.monCredit = 0;
         }
-        void bz(string tag, ref LedgerPageState2 page)
+        void WriteCustLedgerRunningTotal(string tag, ref LedgerPageState2 page)
         {
-            bv("", ref page);
+            NextCustLedgerPage("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
             this.sheet.Range[page.iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             this.sheet.Range[page.iRow, 4].Text = Util.ConDouToStr(page.totdebit);
@@ -360,9 +360,9 @@ namespace JaltaVio.ExcelClass
             CellRange range = this.sheet.Range["A" + page.iRow + ":F" + page.iRow];
             set_range_round(range, "5");
 
-            // cb advances iRow past the total row before deleting, so the total survives. The PDF
+            // TrimCustLedgerPage advances iRow past the total row before deleting, so the total survives. The PDF
             // test uses cnt, so even a sheet with only the total line is saved.
-            cb("", ref page);
+            TrimCustLedgerPage("", ref page);
             if (pdf__.Equals("PDF") && page.cnt > 0)
             {
                 page.newSheetname = Title +"_"+ page.sumcnt.ToString();
@@ -383,9 +383,9 @@ namespace JaltaVio.ExcelClass
             sheet.Range[2, 2].Text = page.FKisuNext;
         }
 
-        void ca(string tag, ref LedgerPageState2 page)
+        void WriteCustLedgerLastTotal(string tag, ref LedgerPageState2 page)
         {
-            bv("", ref page);
+            NextCustLedgerPage("", ref page);
             this.sheet.Range[page.iRow, 2].Text = display_kewytitle("누계");
             this.sheet.Range[page.iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Center;
             this.sheet.Range[page.iRow, 4].Text = Util.ConDouToStr(page.totdebit);
@@ -393,18 +393,18 @@ namespace JaltaVio.ExcelClass
             this.sheet.Range[page.iRow, 6].Text = Util.ConDouToStr(page.rem);
             CellRange range = this.sheet.Range["A" + page.iRow + ":F" + page.iRow];
             set_range_round(range, "5");
-            cb("",ref page);
+            TrimCustLedgerPage("",ref page);
         }
-        void cb(string tag, ref LedgerPageState2 page)
+        void TrimCustLedgerPage(string tag, ref LedgerPageState2 page)
         {
             page.iRow++;
-            // Same cleanup as bp: rows from the one after the total line down to row skiprow + 6
+            // Same cleanup as TrimLedgerPage: rows from the one after the total line down to row skiprow + 6
             // are deleted before the footer is placed.
             CellRange range = this.sheet.Range["A" + page.iRow + ":F" + (skiprow + 6).ToString()];
             this.sheet.DeleteRange(range);
             add_Footer(page.sumcnt);
         }
-        void cc(System.Data.DataRow row, ref DailyTotalPageState page)
+        void NextWagePage(System.Data.DataRow row, ref DailyTotalPageState page)
         {
             if (page.cnt >= skiprow)
             {
@@ -421,11 +421,11 @@ namespace JaltaVio.ExcelClass
                 // the naming used elsewhere.
                 page.newSheetname = Title + "_" + page.sumcnt.ToString();
                 addSheet_new(sheetname, page.newSheetname);
-                // cd fills the header and rows 6 to 9 again, because the new sheet starts blank.
-                cd(ref page);
+                // WriteWageHeader fills the header and rows 6 to 9 again, because the new sheet starts blank.
+                WriteWageHeader(ref page);
             }
         }
-        void cd(ref DailyTotalPageState page)
+        void WriteWageHeader(ref DailyTotalPageState page)
         {
             // YE and MO are added as they stand, giving e.g. "title 2024년 3월".
             this.sheet.Range["A1"].Text = page.alltitle + " " + YE + "년 " + MO + "월";

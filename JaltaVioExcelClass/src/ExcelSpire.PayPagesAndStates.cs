@@ -14,7 +14,7 @@ namespace JaltaVio.ExcelClass
         /// Writes four stacked total rows starting at a.iRow and leaves a.iRow on the last of them
         /// (three increments), so the caller continues from that row, not below it.
         /// </summary>
-        private void WriteDailyTotal(ref DailyTotalPageState a)
+        private void WriteWageTotal(ref DailyTotalPageState a)
         { 
             // 일수합계 
             Spire.Xls.CellStyle stl = sheet.Range[a.iRow, 3].Style;
@@ -260,7 +260,7 @@ namespace JaltaVio.ExcelClass
         private struct WorkPageState3 { public int cnt; public ExcelSpire owner; public int sumcnt; public string newSheetname; public int iRow; public string workid_; }
         private struct LedgerPageState2 { public int cnt; public ExcelSpire owner; public int sumcnt; public int cntw; public string newSheetname; public int iRow; public string title1; public double mondebit; public double monCredit; public double totdebit; public double totCredit; public double rem; public string FKisuNext; }
         /// <summary>
-        /// Holds the running totals written by WriteDailyTotal. Each field maps to one fixed cell
+        /// Holds the running totals written by WriteWageTotal. Each field maps to one fixed cell
         /// in the four total rows.
         /// </summary>
         private struct DailyTotalPageState { public int cnt; public ExcelSpire owner; public string newSheetname; public string workid_; public int sumcnt; public int iRow; public string alltitle; public string title1; public string atitle; public string title2; public double kbhap; public double konghap; public double silpay; public double ki_time1; public double ki_time4; public double wolkb; public double kb01; public double kb08; public double kb02; public double kb03; public double kong01; public double kong02; public double kong03; public double kong04; public double ki_time2; public double ki_time5; public double kb04; public double kb05; public double kb06; public double kb07; public double kong05; public double kong06; public double kong07; public double kong08; public double kb09; public double kb10; public double kb11; public double kb12; public double kong09; public double kong10; public double kong11; public double kong12; public double kb13; public double kb14; public double kb15; public double kb16; public double kong13; public double kong14; public double kong15; public double kong16; }

@@ -218,8 +218,8 @@ namespace JaltaVio.ExcelClass
             string gcol = "";
 
             string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
-            void display_headtitle_Sil() { string kewytitle = "", SlipNo = ""; NextProposalPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
-            void display_Footer_Cust() { string kewytitle = "", SlipNo = ""; WriteProposalTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_headtitle_Sil() { string kewytitle = "", SlipNo = ""; NextJepumSilPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_Footer_Cust() { string kewytitle = "", SlipNo = ""; WriteJepumSilTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
 
             if (ds.Tables.Count > 0)
             {
@@ -369,8 +369,8 @@ namespace JaltaVio.ExcelClass
 
 
             string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
-            void display_headtitle_Cust() { string kewytitle = ""; NextExpensePage(ref tot1, ref tot2, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
-            void display_Footer_Month() { string kewytitle = "", SlipNo = ""; WriteExpenseTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_headtitle_Cust() { string kewytitle = ""; NextCustListPage(ref tot1, ref tot2, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_Footer_Month() { string kewytitle = "", SlipNo = ""; WriteCustListTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref SlipNo, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
 
             if (ds.Tables.Count > 0)
             {
@@ -523,8 +523,8 @@ namespace JaltaVio.ExcelClass
             string gcol = "";
 
             string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
-            void display_headtitle_Cust_Sil() { string kewytitle = ""; NextSpendingPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
-            void display_Footer_Month_Sil() { string kewytitle = ""; WriteSpendingTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_headtitle_Cust_Sil() { string kewytitle = ""; NextCustSilPage(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void display_Footer_Month_Sil() { string kewytitle = ""; WriteCustSilTotal(ref tot1, ref tot2, ref tot3, ref sumcnt, ref TT1, ref TT2, ref workid_, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
 
             if (ds.Tables.Count > 0)
             {

@@ -382,7 +382,7 @@ namespace JaltaVio.ExcelClass
             string QIYW = "";
             title1 = "기간 : " + Fdate + " 부터 " + Sdate + " 까지";
 
-            void list_heaer(string month) { var p = new WeeklyTitlePageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1 }; bj(ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
+            void list_heaer(string month) { var p = new WeeklyTitlePageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1 }; NextVatListPage(ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
             if (ds.Tables.Count > 0)
             {
 
@@ -566,7 +566,7 @@ namespace JaltaVio.ExcelClass
 
             newSheetname = Title + "_" + sumcnt.ToString();
             string FKisuNext2 = "";
-            void TOT(int step) { var p = new LedgerPageState { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext2 }; if (step == 0) bk("", ref p); else if (step == 1) bm("", ref p); else if (step == 2) bl("", ref p); else bo("", ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
+            void TOT(int step) { var p = new LedgerPageState { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext2 }; if (step == 0) NextLedgerPage("", ref p); else if (step == 1) WriteLedgerMonthTotal("", ref p); else if (step == 2) CloseLedgerAccount("", ref p); else WriteLedgerLastTotal("", ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
             void list_heaer(string tag, int row) { TOT(0); }
             void TOT1(string tag, int row, ref double debit, ref double credit) { TOT(1); }
             void TOT2(string tag, int row, double debit, double credit, double balance) { TOT(2); }

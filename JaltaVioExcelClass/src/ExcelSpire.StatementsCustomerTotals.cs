@@ -31,7 +31,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();    // 일단위 pdf 파일에 저장 삭제
             string newSheetname = ""; string accnm = ""; string slipnum = "";
             slipnum = workid_;
-            void br(DataRow row) { var p = new SlipPageState { cnt = cnt, owner = this, newSheetname = newSheetname, accnm = accnm, sumcnt = sumcnt, iRow = iRow, slipnum = slipnum, totkum = totkum, totvat = totvat }; this.br(row, ref p); cnt = p.cnt; newSheetname = p.newSheetname; sumcnt = p.sumcnt; iRow = p.iRow; totkum = p.totkum; totvat = p.totvat; }
+            void CloseSlipStatement(DataRow row) { var p = new SlipPageState { cnt = cnt, owner = this, newSheetname = newSheetname, accnm = accnm, sumcnt = sumcnt, iRow = iRow, slipnum = slipnum, totkum = totkum, totvat = totvat }; this.CloseSlipStatement(row, ref p); cnt = p.cnt; newSheetname = p.newSheetname; sumcnt = p.sumcnt; iRow = p.iRow; totkum = p.totkum; totvat = p.totvat; }
 
 
             // Each item line is written twice, at iRow and again at iRow + 31, because the
@@ -51,7 +51,7 @@ namespace JaltaVio.ExcelClass
                     // accnm and slipnum are overwritten on every row, so after the loop they hold
                     // the last row's Slip_Num.
                     accnm = dr["Slip_Num"].ToString();
-                    br(dr);
+                    CloseSlipStatement(dr);
                     // Header fields are taken from the first row only, and both copies of the
                     // header are filled.
                     if (cnt == 1)
@@ -186,9 +186,9 @@ namespace JaltaVio.ExcelClass
             string title1 = "업 체 명 :";
             string title2 = "거래기간 : " + Fdate + " 부터 " + Sdate + " 까지";
             string newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
-            void geore_page(int tag, bool check) { var p = new FourTotalPageState { cnt = cnt, owner = this, tot1 = tot1, tot2 = tot2, tot3 = tot3, tot4 = tot4, cnt11 = cnt11, tot11 = tot11, sumcnt = sumcnt, newSheetname = newSheetname, workid_ = workid_, iRow = iRow, title1 = title1, title2 = title2 }; if (check) this.bs(ref p); else this.bt(tag, ref p); cnt = p.cnt; tot1 = p.tot1; tot2 = p.tot2; tot3 = p.tot3; tot4 = p.tot4; cnt11 = p.cnt11; tot11 = p.tot11; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
-            void bt(int tag) { geore_page(tag, false); }
-            void bs() { geore_page(0, true); }
+            void geore_page(int tag, bool check) { var p = new FourTotalPageState { cnt = cnt, owner = this, tot1 = tot1, tot2 = tot2, tot3 = tot3, tot4 = tot4, cnt11 = cnt11, tot11 = tot11, sumcnt = sumcnt, newSheetname = newSheetname, workid_ = workid_, iRow = iRow, title1 = title1, title2 = title2 }; if (check) this.NextCustStatementPage(ref p); else this.WriteCustStatementSubtotal(tag, ref p); cnt = p.cnt; tot1 = p.tot1; tot2 = p.tot2; tot3 = p.tot3; tot4 = p.tot4; cnt11 = p.cnt11; tot11 = p.tot11; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
+            void WriteCustStatementSubtotal(int tag) { geore_page(tag, false); }
+            void NextCustStatementPage() { geore_page(0, true); }
 
             if (ds.Tables.Count > 0)
             {
@@ -225,7 +225,7 @@ namespace JaltaVio.ExcelClass
                     cntlist.Add(cnt11);
                 }
                 bool special = false;
-                // tot1..tot4 are reset here once; bt writes them as each page's 소계 and clears
+                // tot1..tot4 are reset here once; WriteCustStatementSubtotal writes them as each page's 소계 and clears
                 // them.
                 tot1 = 0; tot2 = 0; tot3 = 0; tot4 = 0;
                 for (int gi = 0; gi < ccuslist.Count; gi++)
@@ -254,17 +254,17 @@ namespace JaltaVio.ExcelClass
                             sheet.Range[iRow, 7].NumberValue = Util.ConStrToNum(dr["Vat"].ToString());
                             sheet.Range[iRow, 8].NumberValue = Util.ConStrToNum(dr["TotKum"].ToString());
                             iRow++;
-                            // When a customer's last row falls exactly on skiprow, bt runs here
-                            // and special suppresses the second bt after the loop, so the break
+                            // When a customer's last row falls exactly on skiprow, WriteCustStatementSubtotal runs here
+                            // and special suppresses the second WriteCustStatementSubtotal after the loop, so the break
                             // is not applied twice.
                             if (cntlist[gi].Equals(cnt) && cnt == skiprow)
                             {
-                                bt(gi != ccuslist.Count - 1 ? 0 : 1);
+                                WriteCustStatementSubtotal(gi != ccuslist.Count - 1 ? 0 : 1);
                                 special = true;
                             }
                             else
                             {
-                                bs();
+                                NextCustStatementPage();
                             }
                             cnt++;
                             ngo++;
@@ -274,7 +274,7 @@ namespace JaltaVio.ExcelClass
                     // sheet.
                     if(!special)
                     {
-                        bt(gi != ccuslist.Count - 1 ? 0 : 1);
+                        WriteCustStatementSubtotal(gi != ccuslist.Count - 1 ? 0 : 1);
                     }
                     // cnt is reset to 0 here, but the next pass sets it back to 1 before any rows
                     // are written.
@@ -317,7 +317,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();    // 일단위 pdf 파일에 저장 삭제
             string newSheetname = Title;
             double tot1 = 0, tot2 = 0, tot3 = 0, tot4 = 0;
-            void bu(DataRow row) { var p = new WorkPageState3 { cnt = cnt, owner = this, sumcnt = sumcnt, newSheetname = newSheetname, iRow = iRow, workid_ = workid_ }; this.bu(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
+            void NextCustTotPage(DataRow row) { var p = new WorkPageState3 { cnt = cnt, owner = this, sumcnt = sumcnt, newSheetname = newSheetname, iRow = iRow, workid_ = workid_ }; this.NextCustTotPage(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
             if (ds.Tables.Count > 0)
             {
                 sheet.Range[2, 1].Text = "거래일자: " + Fdate + "~" + Sdate;
@@ -326,8 +326,8 @@ namespace JaltaVio.ExcelClass
                 addSheet_new(sheetname, newSheetname + +sumcnt);
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    // bu(dr) is called both before and after writing each row.
-                    bu(dr);
+                    // NextCustTotPage(dr) is called both before and after writing each row.
+                    NextCustTotPage(dr);
                     sheet.Range[iRow, 1].Text = dr["Cust_Name"].ToString();
                     sheet.Range[iRow, 2].NumberValue = Util.ConStrToNum(dr["TrsAmou"].ToString());
                     sheet.Range[iRow, 3].NumberValue = Util.ConStrToNum(dr["DebitAmou"].ToString());
@@ -343,7 +343,7 @@ namespace JaltaVio.ExcelClass
                     sheet.Range[iRow, 5].Style.HorizontalAlignment = HorizontalAlignType.Right;
 
                     iRow++; cnt++;
-                    bu(dr);
+                    NextCustTotPage(dr);
                 }
             }
             // The total row goes directly below the last data row; with no tables it lands on row
@@ -400,11 +400,11 @@ namespace JaltaVio.ExcelClass
             double rem = 0, mondebit = 0, monCredit = 0, totdebit = 0, totCredit = 0;
             string newSheetname = Title + "_" + sumcnt.ToString();
             string FKisuNext = "";
-            void cust_page(string tag, int step) { var p = new LedgerPageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext }; if (step == 0) this.bv(tag, ref p); else if (step == 1) this.bw(tag, ref p); else if (step == 2) this.bx(tag, ref p); else this.ca(tag, ref p); cnt = p.cnt; sumcnt = p.sumcnt; cntw = p.cntw; newSheetname = p.newSheetname; iRow = p.iRow; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
-            void bv(string tag) { cust_page(tag, 0); }
-            void bw(string tag) { cust_page(tag, 1); }
-            void bx(string tag) { cust_page(tag, 2); }
-            void ca(string tag) { cust_page(tag, 3); }
+            void cust_page(string tag, int step) { var p = new LedgerPageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1, mondebit = mondebit, monCredit = monCredit, totdebit = totdebit, totCredit = totCredit, rem = rem, FKisuNext = FKisuNext }; if (step == 0) this.NextCustLedgerPage(tag, ref p); else if (step == 1) this.CloseCustLedgerAccount(tag, ref p); else if (step == 2) this.WriteCustLedgerMonthTotal(tag, ref p); else this.WriteCustLedgerLastTotal(tag, ref p); cnt = p.cnt; sumcnt = p.sumcnt; cntw = p.cntw; newSheetname = p.newSheetname; iRow = p.iRow; mondebit = p.mondebit; monCredit = p.monCredit; totdebit = p.totdebit; totCredit = p.totCredit; rem = p.rem; }
+            void NextCustLedgerPage(string tag) { cust_page(tag, 0); }
+            void CloseCustLedgerAccount(string tag) { cust_page(tag, 1); }
+            void WriteCustLedgerMonthTotal(string tag) { cust_page(tag, 2); }
+            void WriteCustLedgerLastTotal(string tag) { cust_page(tag, 3); }
 
             if (ds.Tables.Count > 0)
             {
@@ -423,21 +423,21 @@ namespace JaltaVio.ExcelClass
                     string brifid = dr["Brif"].ToString();
                     string custname = dr["Cust_Name"].ToString();
                     // A blank or one-character Post_date on a row whose customer differs from the
-                    // previous one marks a new customer block, so bw("") inserts a separator; this
+                    // previous one marks a new customer block, so CloseCustLedgerAccount("") inserts a separator; this
                     // is skipped on the report's first row only.
                     if (postrid.Length < 2 && !oldCust_Name.Equals(custname) && (cnt > 1 || sumcnt > 1))
                     {
                         FKisuNext = dr["Cust_Name"].ToString();
-                        bw("");
+                        CloseCustLedgerAccount("");
                     }
-                    // A month subtotal (bx) is inserted when the yyyy-MM prefix of Post_date
+                    // A month subtotal (WriteCustLedgerMonthTotal) is inserted when the yyyy-MM prefix of Post_date
                     // changes, only after at least one non-carry-forward row ("이 월") and only when
                     // the row itself is not a carry-forward.
                     if (postrid.Length > 8 && oldmon.Length > 2 && !oldmon.Equals(postrid.Substring(0, 7)) && cntw > 0 && !brifid.Equals("이 월"))
                     {
-                        bx("");
+                        WriteCustLedgerMonthTotal("");
                     }
-                    bv("");
+                    NextCustLedgerPage("");
 
                     // jan "1" treats the balance as debit minus credit; any other value uses
                     // credit minus debit.
@@ -472,12 +472,12 @@ namespace JaltaVio.ExcelClass
                         oldmon = dr["Post_date"].ToString().Substring(0, 7);
                     if (!dr["Brif"].ToString().Contains("이 월")) cntw++;
                     iRow++; cnt++;
-                    bv("");
+                    NextCustLedgerPage("");
                 }
             }
             // After the loop the last month subtotal and the closing total are written.
-            bx("");
-            ca("");
+            WriteCustLedgerMonthTotal("");
+            WriteCustLedgerLastTotal("");
             // Steps back to the last written row to round the total range, then forward again.
             iRow--;
             CellRange CrTotal = sheet.Range["A" + iRow + ":F" + iRow];

@@ -49,7 +49,7 @@ namespace JaltaVio.ExcelClass
 
             // This report puts all rows on a single sheet, so sumcnt stays 1.
             string newSheetname = Title + "_" + workid_+ "_" + sumcnt.ToString();
-            void setheaderPrt(string sname, int row) { double tot1 = 0; string title2 = ""; NextCardPage(ref tot1, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname); }
+            void setheaderPrt(string sname, int row) { double tot1 = 0; string title2 = ""; NextStockPage(ref tot1, ref sumcnt, ref title1, ref title2, ref workid_, ref cnt, ref iRow, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
 
@@ -211,7 +211,7 @@ namespace JaltaVio.ExcelClass
             // This name is used only before the first product starts. It is replaced when the
             // first row triggers a product break.
             string newSheetname = Title + "_" + sumcnt.ToString();
-            void setheaderPrt2(string sname, int row) { double tot1 = 0, tot2 = 0; string title2 = "", kewytitle = ""; NextTaxExemptPage(ref tot1, ref tot2, ref sumcnt, ref cntw, ref title1, ref title2, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
+            void setheaderPrt2(string sname, int row) { double tot1 = 0, tot2 = 0; string title2 = "", kewytitle = ""; NextStockListPage(ref tot1, ref tot2, ref sumcnt, ref cntw, ref title1, ref title2, ref cnt, ref iRow, ref kewytitle, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
                 foreach (DataRow dt in ds.Tables[0].Rows)

@@ -61,11 +61,11 @@ namespace JaltaVio.ExcelClass
             string title2 = wdt;
             string newSheetname = Title + "_" + sumcnt.ToString();
             DailyTotalPageState day_page() { return new DailyTotalPageState { cnt = cnt, owner = this, newSheetname = newSheetname, workid_ = workid_, sumcnt = sumcnt, iRow = iRow, alltitle = alltitle, title1 = title1, atitle = atitle, title2 = title2, kbhap = kbhap, konghap = konghap, silpay = silpay, ki_time1 = ki_time1, ki_time4 = ki_time4, wolkb = wolkb, kb01 = kb01, kb08 = kb08, kb02 = kb02, kb03 = kb03, kong01 = kong01, kong02 = kong02, kong03 = kong03, kong04 = kong04, ki_time2 = ki_time2, ki_time5 = ki_time5, kb04 = kb04, kb05 = kb05, kb06 = kb06, kb07 = kb07, kong05 = kong05, kong06 = kong06, kong07 = kong07, kong08 = kong08, kb09 = kb09, kb10 = kb10, kb11 = kb11, kb12 = kb12, kong09 = kong09, kong10 = kong10, kong11 = kong11, kong12 = kong12, kb13 = kb13, kb14 = kb14, kb15 = kb15, kb16 = kb16, kong13 = kong13, kong14 = kong14, kong15 = kong15, kong16 = kong16 }; }
-            void cd() { var p = day_page(); this.cd(ref p); }
-            void cc(DataRow row) { var p = day_page(); this.cc(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; }
-            void cd_end() { var p = day_page(); WriteDailyTotal(ref p); iRow = p.iRow; }
+            void WriteWageHeader() { var p = day_page(); this.WriteWageHeader(ref p); }
+            void NextWagePage(DataRow row) { var p = day_page(); this.NextWagePage(row, ref p); cnt = p.cnt; sumcnt = p.sumcnt; iRow = p.iRow; newSheetname = p.newSheetname; }
+            void WriteWageTotal() { var p = day_page(); this.WriteWageTotal(ref p); iRow = p.iRow; }
 
-            cd();
+            WriteWageHeader();
             string fullname;
 
             // With no result table the loop is skipped and only the totals block and row trimming
@@ -260,8 +260,8 @@ namespace JaltaVio.ExcelClass
                     // totals row.
                     iRow++;
                     cnt++;
-                    // cc is called once for each employee actually printed.
-                    cc(drv);
+                    // NextWagePage is called once for each employee actually printed.
+                    NextWagePage(drv);
                 }
             }
             string tt = display_kewytitle("합계");
@@ -272,7 +272,7 @@ namespace JaltaVio.ExcelClass
             this.sheet.Range[iRow, 1].Style.HorizontalAlignment = HorizontalAlignType.Center;
             // The 합계 label fills A:E over four rows, the same height as an employee block.
             this.sheet.Range["A" + iRow.ToString() + ":E" + (iRow + 3).ToString()].Merge();
-            cd_end();
+            WriteWageTotal();
             // The first row after the totals block; trimming starts here.
             iRow++;
 
