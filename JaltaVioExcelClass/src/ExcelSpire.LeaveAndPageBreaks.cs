@@ -129,7 +129,7 @@ namespace JaltaVio.ExcelClass
                 // Deletes the unused template rows from just after the total down to row skiprow +
                 // 5, so blank ruled lines don't print. Example: with skiprow 30 the range ends at
                 // row 35. This assumes the data block starts near row 6 and holds skiprow rows.
-                CellRange fRange= fRange = sheet.Range["A" + iRow.ToString() + ":X" + (skiprow + 5).ToString()];
+                CellRange fRange = sheet.Range["A" + iRow.ToString() + ":X" + (skiprow + 5).ToString()];
                 sheet.DeleteRange(fRange, DeleteOption.None);
                 add_Footer(sumcnt);
                 // The last page is exported here because the page-break helpers only save a sheet

@@ -1,6 +1,5 @@
 using JaltaVio;
 using Spire.Xls;
-using Spire.Xls.Core.Spreadsheet;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -240,7 +239,7 @@ namespace JaltaVio.ExcelClass
                 {
                     form.path = pFile;
                     form.printm = printm;
-                    DialogResult dr = form.ShowDialog();
+                    form.ShowDialog();
                     // This is set after ShowDialog has returned, so it has no effect on the dialog
                     // that was just shown.
                     form.StartPosition = FormStartPosition.CenterParent;
@@ -318,19 +317,19 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
             if (ds.Tables.Count > 0)
             {
-                ((XlsRange)sheet.Range[3, 3]).Text = workid_;
+                sheet.Range[3, 3].Text = workid_;
                 newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
                 addSheet_new(sheetname, newSheetname);
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     mtitle_daymon(dr);
-                    ((XlsRange)sheet.Range[iRow, 1]).Text = Util.ConDouToStr(dr["Debit_Rem"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 4]).Text = Util.ConDouToStr(dr["Debit"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 7]).Text = Util.ConDouToStr(dr["Debit_Cash"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 10]).Text = dr["Acnt_Name"].ToString();
-                    ((XlsRange)sheet.Range[iRow, 17]).Text = Util.ConDouToStr(dr["Credit_Cash"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 20]).Text = Util.ConDouToStr(dr["Credit"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 23]).Text = Util.ConDouToStr(dr["Credit_Rem"].ToString());
+                    sheet.Range[iRow, 1].Text = Util.ConDouToStr(dr["Debit_Rem"].ToString());
+                    sheet.Range[iRow, 4].Text = Util.ConDouToStr(dr["Debit"].ToString());
+                    sheet.Range[iRow, 7].Text = Util.ConDouToStr(dr["Debit_Cash"].ToString());
+                    sheet.Range[iRow, 10].Text = dr["Acnt_Name"].ToString();
+                    sheet.Range[iRow, 17].Text = Util.ConDouToStr(dr["Credit_Cash"].ToString());
+                    sheet.Range[iRow, 20].Text = Util.ConDouToStr(dr["Credit"].ToString());
+                    sheet.Range[iRow, 23].Text = Util.ConDouToStr(dr["Credit_Rem"].ToString());
                     // Rows whose account name contains "<총" get the "5" range style across A:Y.
                     if (dr["Acnt_Name"].ToString().Contains("<총"))
                     {
@@ -437,17 +436,17 @@ namespace JaltaVio.ExcelClass
                
                     newSheetname = Title + "_" + workid_ + "_" + sumcnt.ToString();
                     addSheet_new(sheetname, newSheetname);
-                    ((XlsRange)sheet.Range[3, 3]).Text = workid_;
+                    sheet.Range[3, 3].Text = workid_;
                     foreach (DataRow dr in ds_.Tables[0].Rows)
                     {
                         mtitle_daymon(dr);
-                        ((XlsRange)sheet.Range[iRow, 1]).Text = Util.ConDouToStr(dr["Debit_Rem"].ToString());
-                        ((XlsRange)sheet.Range[iRow, 4]).Text = Util.ConDouToStr(dr["Debit"].ToString());
-                        ((XlsRange)sheet.Range[iRow, 7]).Text = Util.ConDouToStr(dr["Debit_Cash"].ToString());
-                        ((XlsRange)sheet.Range[iRow, 10]).Text = dr["Acnt_Name"].ToString();
-                        ((XlsRange)sheet.Range[iRow, 17]).Text = Util.ConDouToStr(dr["Credit_Cash"].ToString());
-                        ((XlsRange)sheet.Range[iRow, 20]).Text = Util.ConDouToStr(dr["Credit"].ToString());
-                        ((XlsRange)sheet.Range[iRow, 23]).Text = Util.ConDouToStr(dr["Credit_Rem"].ToString());
+                        sheet.Range[iRow, 1].Text = Util.ConDouToStr(dr["Debit_Rem"].ToString());
+                        sheet.Range[iRow, 4].Text = Util.ConDouToStr(dr["Debit"].ToString());
+                        sheet.Range[iRow, 7].Text = Util.ConDouToStr(dr["Debit_Cash"].ToString());
+                        sheet.Range[iRow, 10].Text = dr["Acnt_Name"].ToString();
+                        sheet.Range[iRow, 17].Text = Util.ConDouToStr(dr["Credit_Cash"].ToString());
+                        sheet.Range[iRow, 20].Text = Util.ConDouToStr(dr["Credit"].ToString());
+                        sheet.Range[iRow, 23].Text = Util.ConDouToStr(dr["Credit_Rem"].ToString());
                         if (dr["Acnt_Name"].ToString().Contains("<총"))
                         {
                             CellRange eRange = sheet.Range["A" + iRow.ToString() + ":" + "Y" + iRow.ToString()];
@@ -518,17 +517,17 @@ namespace JaltaVio.ExcelClass
             void mtitle_ts(DataRow r) { double tmisudang = 0; NextPageByDate(r, ref sumcnt, ref tmisudang, ref title1, ref cnt, ref iRow, ref newSheetname); }
             if (ds.Tables.Count > 0)
             {
-                ((XlsRange)sheet.Range[2, 1]).Text = title1;
+                sheet.Range[2, 1].Text = title1;
                 newSheetname = Title + "_" + Fdate + "_" + sumcnt.ToString();
                 addSheet_new(sheetname, newSheetname);
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     mtitle_ts(dr);
-                    ((XlsRange)sheet.Range[iRow, 1]).NumberValue = Util.ConStrToNum(dr["Debit_Rem"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 2]).NumberValue = Util.ConStrToNum(dr["Debit"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 3]).Text = dr["Acnt_Name"].ToString();
-                    ((XlsRange)sheet.Range[iRow, 4]).NumberValue = Util.ConStrToNum(dr["Credit"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 5]).NumberValue = Util.ConStrToNum(dr["Credit_Rem"].ToString());
+                    sheet.Range[iRow, 1].NumberValue = Util.ConStrToNum(dr["Debit_Rem"].ToString());
+                    sheet.Range[iRow, 2].NumberValue = Util.ConStrToNum(dr["Debit"].ToString());
+                    sheet.Range[iRow, 3].Text = dr["Acnt_Name"].ToString();
+                    sheet.Range[iRow, 4].NumberValue = Util.ConStrToNum(dr["Credit"].ToString());
+                    sheet.Range[iRow, 5].NumberValue = Util.ConStrToNum(dr["Credit_Rem"].ToString());
 
                     sheet.Range[iRow, 1].Style.HorizontalAlignment = HorizontalAlignType.Right;
                     sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Right;
@@ -544,11 +543,11 @@ namespace JaltaVio.ExcelClass
                     cnt++;
                 }
             }
-            ((XlsRange)sheet.Range[iRow, 1]).NumberValue = TCT1;
-            ((XlsRange)sheet.Range[iRow, 2]).NumberValue = TCT2;
-            ((XlsRange)sheet.Range[iRow, 3]).Text = display_kewytitle("계");
-            ((XlsRange)sheet.Range[iRow, 4]).NumberValue = PCT1;
-            ((XlsRange)sheet.Range[iRow, 5]).NumberValue = PCT2;
+            sheet.Range[iRow, 1].NumberValue = TCT1;
+            sheet.Range[iRow, 2].NumberValue = TCT2;
+            sheet.Range[iRow, 3].Text = display_kewytitle("계");
+            sheet.Range[iRow, 4].NumberValue = PCT1;
+            sheet.Range[iRow, 5].NumberValue = PCT2;
             CellRange cRange = sheet.Range["A" + iRow.ToString() + ":" + "E" + iRow.ToString()];
             set_range_round(cRange, "5");
             iRow++;
@@ -622,21 +621,21 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
             if (ds.Tables.Count > 0)
             {
-                ((XlsRange)sheet.Range[2, 1]).Text = title1;
-                ((XlsRange)sheet.Range[3, 1]).Text = title2;
-                ((XlsRange)sheet.Range[5, 2]).Text = kisu1;
-                ((XlsRange)sheet.Range[5, 4]).Text = kisu2;
+                sheet.Range[2, 1].Text = title1;
+                sheet.Range[3, 1].Text = title2;
+                sheet.Range[5, 2].Text = kisu1;
+                sheet.Range[5, 4].Text = kisu2;
                 // The sheet name uses FKisu, while the PDF file name below uses Fdate.
                 newSheetname = Title + "_" + FKisu + "_" + sumcnt.ToString();
                 addSheet_new(sheetname, newSheetname);
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     mtitle_is(dr);
-                    ((XlsRange)sheet.Range[iRow, 1]).Text = dr["Acnt_Name"].ToString();
-                    ((XlsRange)sheet.Range[iRow, 2]).NumberValue = Util.ConStrToNum(dr["TCT1"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 3]).NumberValue = Util.ConStrToNum(dr["TCT2"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 4]).NumberValue = Util.ConStrToNum(dr["PCT1"].ToString());
-                    ((XlsRange)sheet.Range[iRow, 5]).NumberValue = Util.ConStrToNum(dr["PCT2"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["Acnt_Name"].ToString();
+                    sheet.Range[iRow, 2].NumberValue = Util.ConStrToNum(dr["TCT1"].ToString());
+                    sheet.Range[iRow, 3].NumberValue = Util.ConStrToNum(dr["TCT2"].ToString());
+                    sheet.Range[iRow, 4].NumberValue = Util.ConStrToNum(dr["PCT1"].ToString());
+                    sheet.Range[iRow, 5].NumberValue = Util.ConStrToNum(dr["PCT2"].ToString());
 
                     sheet.Range[iRow, 2].Style.HorizontalAlignment = HorizontalAlignType.Right;
                     sheet.Range[iRow, 3].Style.HorizontalAlignment = HorizontalAlignType.Right;
