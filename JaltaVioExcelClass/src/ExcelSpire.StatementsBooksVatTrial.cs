@@ -36,7 +36,7 @@ namespace JaltaVio.ExcelClass
                 String newSheetname = Title + "_" + workid_ + "_" + filecnt.ToString();
                 addSheet_new(sheetname, newSheetname);
 
-                foreach (DataRow ROw in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
 
                     // Each sheet holds at most skiprow receipts. Once that limit is passed, the
@@ -62,24 +62,24 @@ namespace JaltaVio.ExcelClass
 
                     }
 
-                    FRQ = ROw["Chil1"].ToString() + "   -    " + ROw["Chil2"].ToString() + "    " + ROw["Wolsu"].ToString() + "  개월분";
+                    FRQ = dr["Chil1"].ToString() + "   -    " + dr["Chil2"].ToString() + "    " + dr["Wolsu"].ToString() + "  개월분";
 
                     // The first receipt on a sheet fills the left block (columns 5 and 7), and
                     // every later one fills the right block (columns 25 and 27), so a later row on
                     // the same sheet overwrites the right block.
                     if (cnt5 == 1)
                     {
-                        sheet.Range[6, 5].Text = ROw["CustName"].ToString();
-                        sheet.Range[8, 5].Text = ROw["Dae"].ToString();
-                        sheet.Range[10, 7].NumberValue = Util.ConStrToNum(ROw["Kum"].ToString());
+                        sheet.Range[6, 5].Text = dr["CustName"].ToString();
+                        sheet.Range[8, 5].Text = dr["Dae"].ToString();
+                        sheet.Range[10, 7].NumberValue = Util.ConStrToNum(dr["Kum"].ToString());
                         sheet.Range[18, 5].Text = FRQ;
                         sheet.Range[20, 5].Text = WOLSU;
                     }
                     else
                     {
-                        sheet.Range[6, 25].Text = ROw["CustName"].ToString();
-                        sheet.Range[8, 25].Text = ROw["Dae"].ToString();
-                        sheet.Range[10, 27].NumberValue = Util.ConStrToNum(ROw["Kum"].ToString());
+                        sheet.Range[6, 25].Text = dr["CustName"].ToString();
+                        sheet.Range[8, 25].Text = dr["Dae"].ToString();
+                        sheet.Range[10, 27].NumberValue = Util.ConStrToNum(dr["Kum"].ToString());
                         sheet.Range[18, 25].Text = FRQ;
                         sheet.Range[20, 25].Text = WOLSU;
 
@@ -153,21 +153,21 @@ namespace JaltaVio.ExcelClass
             if (ds.Tables.Count > 0)
             {
                 sheet.Range[2, 4].Text = FRQ;
-                foreach (DataRow ROw in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     // Header fields are taken from the first row only; later rows supply line
                     // items alone.
                     if (cnt == 1)
                     {
-                        title_proc(ROw);
+                        title_proc(dr);
                     }
 
-                    sheet.Range[iRow, 1].Text = ROw["Nalja"].ToString();
-                    sheet.Range[iRow, 4].Text = ROw["WJeog_Name"].ToString();
-                    sheet.Range[iRow, 14].NumberValue = Util.ConStrToNum(ROw["Wonga"].ToString());
-                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(ROw["Vat"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["Nalja"].ToString();
+                    sheet.Range[iRow, 4].Text = dr["WJeog_Name"].ToString();
+                    sheet.Range[iRow, 14].NumberValue = Util.ConStrToNum(dr["Wonga"].ToString());
+                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(dr["Vat"].ToString());
 
-                    sheet.Range[iRow, 22].Text = ROw["Bigo"].ToString();
+                    sheet.Range[iRow, 22].Text = dr["Bigo"].ToString();
 
                     ++iRow;
                     ++cnt;
@@ -180,18 +180,18 @@ namespace JaltaVio.ExcelClass
 
             if (ds2.Tables.Count > 0)
             {
-                foreach (DataRow ROw in ds2.Tables[0].Rows)
+                foreach (DataRow dr in ds2.Tables[0].Rows)
                 {
-                    sheet.Range[iRow, 1].Text = ROw["Jepum_Name"].ToString();
-                    sheet.Range[iRow, 7].NumberValue = Util.ConStrToNum(ROw["Dan"].ToString());
-                    sheet.Range[iRow, 10].NumberValue = Util.ConStrToNum(ROw["Quantity"].ToString());
-                    sheet.Range[iRow, 13].NumberValue = Util.ConStrToNum(ROw["amount"].ToString());
-                    sheet.Range[iRow, 16].NumberValue = Util.ConStrToNum(ROw["total"].ToString());
-                    sheet.Range[iRow, 19].NumberValue = Util.ConStrToNum(ROw["net"].ToString());
-                    sheet.Range[iRow, 21].NumberValue = Util.ConStrToNum(ROw["Su"].ToString());
-                    sheet.Range[iRow, 23].NumberValue = Util.ConStrToNum(ROw["Dan"].ToString());
-                    sheet.Range[iRow, 25].NumberValue = Util.ConStrToNum(ROw["gross"].ToString());
-                    sheet.Range[iRow, 27].NumberValue = Util.ConStrToNum(ROw["rate"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["Jepum_Name"].ToString();
+                    sheet.Range[iRow, 7].NumberValue = Util.ConStrToNum(dr["Dan"].ToString());
+                    sheet.Range[iRow, 10].NumberValue = Util.ConStrToNum(dr["Quantity"].ToString());
+                    sheet.Range[iRow, 13].NumberValue = Util.ConStrToNum(dr["amount"].ToString());
+                    sheet.Range[iRow, 16].NumberValue = Util.ConStrToNum(dr["total"].ToString());
+                    sheet.Range[iRow, 19].NumberValue = Util.ConStrToNum(dr["net"].ToString());
+                    sheet.Range[iRow, 21].NumberValue = Util.ConStrToNum(dr["Su"].ToString());
+                    sheet.Range[iRow, 23].NumberValue = Util.ConStrToNum(dr["Dan"].ToString());
+                    sheet.Range[iRow, 25].NumberValue = Util.ConStrToNum(dr["gross"].ToString());
+                    sheet.Range[iRow, 27].NumberValue = Util.ConStrToNum(dr["rate"].ToString());
 
                     ++iRow;
                     cnt = cnt + 1;
@@ -277,19 +277,19 @@ namespace JaltaVio.ExcelClass
             if (ds.Tables.Count > 0)
             {
                 sheet.Range[2, 4].Text = FRQ;
-                foreach (DataRow ROw in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     if (cnt == 1)
                     {
-                        title_proc(ROw);
+                        title_proc(dr);
                     }
 
-                    sheet.Range[iRow, 1].Text = ROw["Nalja"].ToString();
-                    sheet.Range[iRow, 4].Text = ROw["WJeog_Name"].ToString();
-                    sheet.Range[iRow, 14].NumberValue = Util.ConStrToNum(ROw["Wonga"].ToString());
-                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(ROw["Vat"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["Nalja"].ToString();
+                    sheet.Range[iRow, 4].Text = dr["WJeog_Name"].ToString();
+                    sheet.Range[iRow, 14].NumberValue = Util.ConStrToNum(dr["Wonga"].ToString());
+                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(dr["Vat"].ToString());
 
-                    sheet.Range[iRow, 22].Text = ROw["Bigo"].ToString();
+                    sheet.Range[iRow, 22].Text = dr["Bigo"].ToString();
 
                     ++iRow;
                     ++cnt;
@@ -301,16 +301,16 @@ namespace JaltaVio.ExcelClass
 
             if (ds2.Tables.Count > 0)
             {
-                foreach (DataRow ROw in ds2.Tables[0].Rows)
+                foreach (DataRow dr in ds2.Tables[0].Rows)
                 {
-                    sheet.Range[iRow, 1].Text = ROw["Jepum_Name"].ToString();
+                    sheet.Range[iRow, 1].Text = dr["Jepum_Name"].ToString();
 
-                    sheet.Range[iRow, 10].NumberValue = Util.ConStrToNum(ROw["Quantity"].ToString());
-                    sheet.Range[iRow, 13].NumberValue = Util.ConStrToNum(ROw["total"].ToString());
-                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(ROw["net"].ToString());
-                    sheet.Range[iRow, 21].NumberValue = Util.ConStrToNum(ROw["Su"].ToString());
-                    sheet.Range[iRow, 23].NumberValue = Util.ConStrToNum(ROw["Dan"].ToString());
-                    sheet.Range[iRow, 26].NumberValue = Util.ConStrToNum(ROw["gross"].ToString());
+                    sheet.Range[iRow, 10].NumberValue = Util.ConStrToNum(dr["Quantity"].ToString());
+                    sheet.Range[iRow, 13].NumberValue = Util.ConStrToNum(dr["total"].ToString());
+                    sheet.Range[iRow, 18].NumberValue = Util.ConStrToNum(dr["net"].ToString());
+                    sheet.Range[iRow, 21].NumberValue = Util.ConStrToNum(dr["Su"].ToString());
+                    sheet.Range[iRow, 23].NumberValue = Util.ConStrToNum(dr["Dan"].ToString());
+                    sheet.Range[iRow, 26].NumberValue = Util.ConStrToNum(dr["gross"].ToString());
 
 
                     ++iRow;
@@ -379,7 +379,7 @@ namespace JaltaVio.ExcelClass
             sDayPdf.Clear();
 
             newSheetname = "";
-            string QIYW = "";
+            string oldMonth = "";
             title1 = "기간 : " + Fdate + " 부터 " + Sdate + " 까지";
 
             void list_heaer(string month) { var p = new WeeklyTitlePageState2 { cnt = cnt, owner = this, sumcnt = sumcnt, cntw = cntw, newSheetname = newSheetname, iRow = iRow, title1 = title1 }; NextVatListPage(ref p); cnt = p.cnt; sumcnt = p.sumcnt; newSheetname = p.newSheetname; iRow = p.iRow; }
@@ -392,9 +392,9 @@ namespace JaltaVio.ExcelClass
 
                 addSheet_new(sheetname, newSheetname);
 
-                foreach (DataRow ROw in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    FKisu = ROw["Cust_Name"].ToString();
+                    FKisu = dr["Cust_Name"].ToString();
 
                     if ((cnt == 1))
                     {
@@ -406,11 +406,11 @@ namespace JaltaVio.ExcelClass
                     // prefix closes the previous month; dates of eight characters or fewer never
                     // trigger a break. cntw keeps a break from firing before any detail row has
                     // been written.
-                    if (ROw["BalDate"].ToString().Length > 8 && QIYW != ROw["BalDate"].ToString().Substring(0, 7))
+                    if (dr["BalDate"].ToString().Length > 8 && oldMonth != dr["BalDate"].ToString().Substring(0, 7))
                     {
                         if (cntw > 0)
                         {
-                            list_heaer(QIYW);
+                            list_heaer(oldMonth);
 
                             sheet.Range[iRow, 2].Text = "";
                             sheet.Range[iRow, 3].Text = display_kewytitle("월계");
@@ -431,20 +431,20 @@ namespace JaltaVio.ExcelClass
 
                             vat1 = 0;
 
-                            list_heaer(QIYW);
+                            list_heaer(oldMonth);
                         }
                     }
 
-                    list_heaer(QIYW);
+                    list_heaer(oldMonth);
 
-                    double SUM1 = Util.ConStrToDou(ROw["kum"].ToString()) + Util.ConStrToDou(ROw["vat"].ToString());
+                    double SUM1 = Util.ConStrToDou(dr["kum"].ToString()) + Util.ConStrToDou(dr["vat"].ToString());
 
-                    sheet.Range[iRow, 1].Text = ROw["KwonNo"].ToString().Trim() + "/" + ROw["HoNo1"].ToString().Trim();
-                    sheet.Range[iRow, 2].Text = ROw["BalDate"].ToString().Length > 10 ? ROw["BalDate"].ToString().Substring(0, 10) : ROw["BalDate"].ToString();
-                    sheet.Range[iRow, 3].Text = ROw["Jepum_Name"].ToString();
-                    sheet.Range[iRow, 4].NumberValue = Util.ConStrToNum(ROw["Su"].ToString());
-                    sheet.Range[iRow, 5].NumberValue = Util.ConStrToNum(ROw["kum"].ToString());
-                    sheet.Range[iRow, 6].NumberValue = Util.ConStrToNum(ROw["vat"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["KwonNo"].ToString().Trim() + "/" + dr["HoNo1"].ToString().Trim();
+                    sheet.Range[iRow, 2].Text = dr["BalDate"].ToString().Length > 10 ? dr["BalDate"].ToString().Substring(0, 10) : dr["BalDate"].ToString();
+                    sheet.Range[iRow, 3].Text = dr["Jepum_Name"].ToString();
+                    sheet.Range[iRow, 4].NumberValue = Util.ConStrToNum(dr["Su"].ToString());
+                    sheet.Range[iRow, 5].NumberValue = Util.ConStrToNum(dr["kum"].ToString());
+                    sheet.Range[iRow, 6].NumberValue = Util.ConStrToNum(dr["vat"].ToString());
                     sheet.Range[iRow, 7].NumberValue = SUM1;
 
                     sheet.Range[iRow, 4].Style.HorizontalAlignment = HorizontalAlignType.Right;
@@ -452,26 +452,26 @@ namespace JaltaVio.ExcelClass
                     sheet.Range[iRow, 6].Style.HorizontalAlignment = HorizontalAlignType.Right;
                     sheet.Range[iRow, 7].Style.HorizontalAlignment = HorizontalAlignType.Right;
 
-                    kum1 = kum1 + Util.ConStrToDou(ROw["kum"].ToString());
-                    vat1 = vat1 + Util.ConStrToDou(ROw["vat"].ToString());
+                    kum1 = kum1 + Util.ConStrToDou(dr["kum"].ToString());
+                    vat1 = vat1 + Util.ConStrToDou(dr["vat"].ToString());
                     // sum1 is recomputed from the two monthly sums rather than added to, so it
                     // always equals kum1 + vat1. For example, kum 1000 and vat 100 on the first
                     // row, then 2000 and 200, give sum1 3300.
                     sum1 = kum1 + vat1;
-                    kum1_mon = kum1_mon + Util.ConStrToDou(ROw["kum"].ToString());
-                    vat1_mon = vat1_mon + Util.ConStrToDou(ROw["vat"].ToString());
+                    kum1_mon = kum1_mon + Util.ConStrToDou(dr["kum"].ToString());
+                    vat1_mon = vat1_mon + Util.ConStrToDou(dr["vat"].ToString());
                     sum1_mon = kum1_mon + vat1_mon;
-                    if (ROw["BalDate"].ToString().Length > 8) QIYW = ROw["BalDate"].ToString().Substring(0, 7);
+                    if (dr["BalDate"].ToString().Length > 8) oldMonth = dr["BalDate"].ToString().Substring(0, 7);
 
                     ++iRow;
                     ++cnt;
                     ++cntw;
 
-                    list_heaer(QIYW);
+                    list_heaer(oldMonth);
                 }
             }
             ++iRow;
-            list_heaer(QIYW);
+            list_heaer(oldMonth);
 
             sheet.Range[iRow, 2].Text = "";
             sheet.Range[iRow, 3].Text = display_kewytitle("월계");
@@ -483,7 +483,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(Cells7, "5");
 
             ++iRow;
-            list_heaer(QIYW);
+            list_heaer(oldMonth);
 
             sheet.Range[iRow, 2].Text = "";
             sheet.Range[iRow, 3].Text = display_kewytitle("누계");
@@ -495,7 +495,7 @@ namespace JaltaVio.ExcelClass
             set_range_round(Cells8, "5");
 
             ++iRow;
-            list_heaer(QIYW);
+            list_heaer(oldMonth);
 
             // Template rows from the first unused row down to skiprow + 6 are removed and later
             // content shifts up, so the page ends right after the running total.
@@ -553,8 +553,8 @@ namespace JaltaVio.ExcelClass
             string newSheetname;
             sDayPdf.Clear();
 
-            string QIYW = "";
-            string QIYW2 = "";
+            string oldMonth = "";
+            string oldAcntName = "";
             string title1 = "기간 : " + Fdate + " 부터 " + Sdate + " 까지";
 
             // 합계금액
@@ -578,35 +578,35 @@ namespace JaltaVio.ExcelClass
 
                 sheet.Range[2, 4].Text = title1;
 
-                foreach (DataRow ROw in ds.Tables[0].Rows)
+                foreach (DataRow dr in ds.Tables[0].Rows)
                 {
                     // Header text and the first account name come from the first row, which also
                     // becomes the starting point for detecting an account change.
                     if (cnt == 1)
                     {
                         sheet.Range[2, 4].Text = title1;
-                        FKisu = ROw["Acnt_Name"].ToString();
+                        FKisu = dr["Acnt_Name"].ToString();
                         sheet.Range[2, 2].Text = FKisu;
                         FKisuNext2 = FKisu;
                     }
                     string FPost, FBRIF, FKisuNext;
-                    FPost = ROw["Post_date"].ToString();
-                    FBRIF = ROw["Brif"].ToString();
-                    FKisuNext = ROw["Acnt_Name"].ToString();
+                    FPost = dr["Post_date"].ToString();
+                    FBRIF = dr["Brif"].ToString();
+                    FKisuNext = dr["Acnt_Name"].ToString();
 
                     // An account subtotal is written only on a row whose Post_date is shorter than
                     // two characters, when the account name differs from the last one seen and
                     // the row is not the report's first (a page break also sets cnt back to 1).
-                    if (FPost.Length < 2 && QIYW2 != FKisuNext && (cnt > 1 || sumcnt > 1))
+                    if (FPost.Length < 2 && oldAcntName != FKisuNext && (cnt > 1 || sumcnt > 1))
                     {
-                        FKisuNext2 = ROw["Acnt_Name"].ToString();
+                        FKisuNext2 = dr["Acnt_Name"].ToString();
                         TOT2("", iRow, mondebit, monCredit, rem);
                     }
 
                     // A month subtotal needs a full date on this row, a month already recorded and
                     // at least one row that is not a carry-forward. The carry-forward row itself
                     // never closes a month.
-                    if ((FPost.Length > 8) && (QIYW.Length > 2) && (QIYW != FPost.Substring(0, 7)) && (cntw > 0) && (FBRIF != "이 월"))
+                    if ((FPost.Length > 8) && (oldMonth.Length > 2) && (oldMonth != FPost.Substring(0, 7)) && (cntw > 0) && (FBRIF != "이 월"))
                     {
                         TOT1("",iRow,ref mondebit,ref monCredit);
                     }
@@ -615,47 +615,47 @@ namespace JaltaVio.ExcelClass
                     // The sign of the balance depends on the jan flag. With jan "1", debit 100 and
                     // credit 30 raise rem by 70; with any other value the same row lowers it by
                     // 70.
-                    if (ROw["jan"].ToString().Equals("1"))
+                    if (dr["jan"].ToString().Equals("1"))
                     {
-                        rem = rem + Util.ConStrToDou(ROw["Debit"].ToString()) - Util.ConStrToDou(ROw["Credit"].ToString());
+                        rem = rem + Util.ConStrToDou(dr["Debit"].ToString()) - Util.ConStrToDou(dr["Credit"].ToString());
                     }
                     else
                     {
-                        rem = rem - Util.ConStrToDou(ROw["Debit"].ToString()) + Util.ConStrToDou(ROw["Credit"].ToString());
+                        rem = rem - Util.ConStrToDou(dr["Debit"].ToString()) + Util.ConStrToDou(dr["Credit"].ToString());
                     }
-                    sheet.Range[iRow, 1].Text = ROw["Post_date"].ToString();
-                    sheet.Range[iRow, 2].Text = ROw["Brif"].ToString();
-                    sheet.Range[iRow, 3].Text = ROw["CustName"].ToString();
-                    sheet.Range[iRow, 4].Text = Util.ConDouToStr(ROw["Debit"].ToString());
-                    sheet.Range[iRow, 5].Text = Util.ConDouToStr(ROw["Credit"].ToString());
+                    sheet.Range[iRow, 1].Text = dr["Post_date"].ToString();
+                    sheet.Range[iRow, 2].Text = dr["Brif"].ToString();
+                    sheet.Range[iRow, 3].Text = dr["CustName"].ToString();
+                    sheet.Range[iRow, 4].Text = Util.ConDouToStr(dr["Debit"].ToString());
+                    sheet.Range[iRow, 5].Text = Util.ConDouToStr(dr["Credit"].ToString());
                     sheet.Range[iRow, 6].Text = Util.ConDouToStr(rem);
 
                     // Only rows with a full date count toward the monthly sums, so a carry-forward
                     // row without a date adds to the balance and grand totals but not to the
                     // month.
-                    if (ROw["Post_date"].ToString().Length > 8)
+                    if (dr["Post_date"].ToString().Length > 8)
                     {
-                        mondebit = mondebit + Util.ConStrToDou(ROw["Debit"].ToString());
+                        mondebit = mondebit + Util.ConStrToDou(dr["Debit"].ToString());
                     }
-                    totdebit = totdebit + Util.ConStrToDou(ROw["Debit"].ToString());
-                    if (ROw["Post_date"].ToString().Length > 8)
+                    totdebit = totdebit + Util.ConStrToDou(dr["Debit"].ToString());
+                    if (dr["Post_date"].ToString().Length > 8)
                     {
-                        monCredit = monCredit + Util.ConStrToDou(ROw["Credit"].ToString());
+                        monCredit = monCredit + Util.ConStrToDou(dr["Credit"].ToString());
                     }
-                    totCredit = totCredit + Util.ConStrToDou(ROw["Credit"].ToString());
+                    totCredit = totCredit + Util.ConStrToDou(dr["Credit"].ToString());
                     // Rows with an account name of one character or less keep the previous name,
                     // so the change test above compares against the last real account.
-                    if (ROw["Acnt_Name"].ToString().Length > 1)
+                    if (dr["Acnt_Name"].ToString().Length > 1)
                     {
-                        QIYW2 = ROw["Acnt_Name"].ToString();
+                        oldAcntName = dr["Acnt_Name"].ToString();
                     }
-                    if (ROw["Post_date"].ToString().Length > 8)
+                    if (dr["Post_date"].ToString().Length > 8)
                     {
-                        QIYW = ROw["Post_date"].ToString().Substring(0, 7);
+                        oldMonth = dr["Post_date"].ToString().Substring(0, 7);
                     }
                     // Carry-forward rows do not count in cntw, so a page holding only
                     // carry-forward rows never produces a month subtotal.
-                    if (!ROw["Brif"].ToString().Contains("이 월"))
+                    if (!dr["Brif"].ToString().Contains("이 월"))
                     {
                         ++cntw;
                     }

@@ -303,7 +303,7 @@ namespace UpdateTORNEVEL3
                 downcnt++;
                 if (downcnt.Equals(maxcnt))
                 {
-                    Lanunch_Exe();
+                    Launch_Exe();
                 }
 
             }
@@ -330,7 +330,7 @@ namespace UpdateTORNEVEL3
                 || string.Equals(full + Path.DirectorySeparatorChar, root, StringComparison.OrdinalIgnoreCase);
         }
 
-        private void Lanunch_Exe()
+        private void Launch_Exe()
         {
             if (File.Exists(ExePath + ExeFile))
             {
