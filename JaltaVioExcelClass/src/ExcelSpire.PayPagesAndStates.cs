@@ -11,173 +11,173 @@ namespace JaltaVio.ExcelClass
     internal partial class ExcelSpire
     {
         /// <summary>
-        /// Writes four stacked total rows starting at a.iRow and leaves a.iRow on the last of them
+        /// Writes four stacked total rows starting at page.iRow and leaves page.iRow on the last of them
         /// (three increments), so the caller continues from that row, not below it.
         /// </summary>
-        private void WriteWageTotal(ref DailyTotalPageState a)
+        private void WriteWageTotal(ref DailyTotalPageState page)
         { 
             // 일수합계 
-            Spire.Xls.CellStyle stl = sheet.Range[a.iRow, 3].Style;
+            Spire.Xls.CellStyle stl = sheet.Range[page.iRow, 3].Style;
             // Sets the label on the first total row only. The following rows carry values alone.
-            sheet.Range[a.iRow, 3].Text = "합  계";
+            sheet.Range[page.iRow, 3].Text = "합  계";
 
             // The cell's style is read, changed and then assigned back so that the 16pt bold
             // applies to this label cell.
             stl.Font.Size = 16;
             stl.Font.IsBold = true;
-            sheet.Range[a.iRow, 3].Style = stl;
+            sheet.Range[page.iRow, 3].Style = stl;
 
-            sheet.Range[a.iRow, 11].NumberValue = a.kbhap;
-            sheet.Range[a.iRow, 16].NumberValue = a.konghap;
-            sheet.Range[a.iRow, 17].NumberValue = a.silpay;
+            sheet.Range[page.iRow, 11].NumberValue = page.kbhap;
+            sheet.Range[page.iRow, 16].NumberValue = page.konghap;
+            sheet.Range[page.iRow, 17].NumberValue = page.silpay;
             // Columns 4 and 5 hold time figures shown with one decimal. The format is set on each
             // row that gets them.
-            sheet.Range[a.iRow, 4].NumberValue = a.ki_time1;
-            sheet.Range[a.iRow, 5].NumberValue = a.ki_time4;
-            sheet.Range[a.iRow, 4].NumberFormat = "0.0";
-            sheet.Range[a.iRow, 5].NumberFormat = "0.0";
+            sheet.Range[page.iRow, 4].NumberValue = page.ki_time1;
+            sheet.Range[page.iRow, 5].NumberValue = page.ki_time4;
+            sheet.Range[page.iRow, 4].NumberFormat = "0.0";
+            sheet.Range[page.iRow, 5].NumberFormat = "0.0";
 
-            // a.wolkb is written on both the first and the second total row.
-            sheet.Range[a.iRow, 6].NumberValue = a.wolkb;
-            sheet.Range[a.iRow, 7].NumberValue = a.kb01;
-            sheet.Range[a.iRow, 8].NumberValue = a.kb08;
-            sheet.Range[a.iRow, 9].NumberValue = a.kb02;
-            sheet.Range[a.iRow, 10].NumberValue = a.kb03;
+            // page.wolkb is written on both the first and the second total row.
+            sheet.Range[page.iRow, 6].NumberValue = page.wolkb;
+            sheet.Range[page.iRow, 7].NumberValue = page.kb01;
+            sheet.Range[page.iRow, 8].NumberValue = page.kb08;
+            sheet.Range[page.iRow, 9].NumberValue = page.kb02;
+            sheet.Range[page.iRow, 10].NumberValue = page.kb03;
 
-            sheet.Range[a.iRow, 12].NumberValue = a.kong01;
-            sheet.Range[a.iRow, 13].NumberValue = a.kong02;
-            sheet.Range[a.iRow, 14].NumberValue = a.kong03;
-            sheet.Range[a.iRow, 15].NumberValue = a.kong04;
+            sheet.Range[page.iRow, 12].NumberValue = page.kong01;
+            sheet.Range[page.iRow, 13].NumberValue = page.kong02;
+            sheet.Range[page.iRow, 14].NumberValue = page.kong03;
+            sheet.Range[page.iRow, 15].NumberValue = page.kong04;
 
-            a.iRow++;
+            page.iRow++;
 
             // Second total row: the next group of kb and kong values, in the same columns 7–10 and
             // 12–15.
-            sheet.Range[a.iRow, 4].NumberValue = a.ki_time2;
-            sheet.Range[a.iRow, 5].NumberValue = a.ki_time5;
-            sheet.Range[a.iRow, 4].NumberFormat = "0.0";
-            sheet.Range[a.iRow, 5].NumberFormat = "0.0";
+            sheet.Range[page.iRow, 4].NumberValue = page.ki_time2;
+            sheet.Range[page.iRow, 5].NumberValue = page.ki_time5;
+            sheet.Range[page.iRow, 4].NumberFormat = "0.0";
+            sheet.Range[page.iRow, 5].NumberFormat = "0.0";
             
-            sheet.Range[a.iRow, 6].NumberValue = a.wolkb;
-            sheet.Range[a.iRow, 7].NumberValue = a.kb04;
-            sheet.Range[a.iRow, 8].NumberValue = a.kb05;
-            sheet.Range[a.iRow, 9].NumberValue = a.kb06;
-            sheet.Range[a.iRow, 10].NumberValue = a.kb07;
+            sheet.Range[page.iRow, 6].NumberValue = page.wolkb;
+            sheet.Range[page.iRow, 7].NumberValue = page.kb04;
+            sheet.Range[page.iRow, 8].NumberValue = page.kb05;
+            sheet.Range[page.iRow, 9].NumberValue = page.kb06;
+            sheet.Range[page.iRow, 10].NumberValue = page.kb07;
 
-            sheet.Range[a.iRow, 12].NumberValue = a.kong05;
-            sheet.Range[a.iRow, 13].NumberValue = a.kong06;
-            sheet.Range[a.iRow, 14].NumberValue = a.kong07;
-            sheet.Range[a.iRow, 15].NumberValue = a.kong08;
+            sheet.Range[page.iRow, 12].NumberValue = page.kong05;
+            sheet.Range[page.iRow, 13].NumberValue = page.kong06;
+            sheet.Range[page.iRow, 14].NumberValue = page.kong07;
+            sheet.Range[page.iRow, 15].NumberValue = page.kong08;
 
-            a.iRow++;
+            page.iRow++;
 
             // The third and fourth rows fill only columns 7–10 and 12–15. No time or label cells
             // appear there.
-            sheet.Range[a.iRow, 7].NumberValue = a.kb09;
-            sheet.Range[a.iRow, 8].NumberValue = a.kb10;
-            sheet.Range[a.iRow, 9].NumberValue = a.kb11;
-            sheet.Range[a.iRow, 10].NumberValue = a.kb12;
+            sheet.Range[page.iRow, 7].NumberValue = page.kb09;
+            sheet.Range[page.iRow, 8].NumberValue = page.kb10;
+            sheet.Range[page.iRow, 9].NumberValue = page.kb11;
+            sheet.Range[page.iRow, 10].NumberValue = page.kb12;
 
-            sheet.Range[a.iRow, 12].NumberValue = a.kong09;
-            sheet.Range[a.iRow, 13].NumberValue = a.kong10;
-            sheet.Range[a.iRow, 14].NumberValue = a.kong11;
-            sheet.Range[a.iRow, 15].NumberValue = a.kong12;
+            sheet.Range[page.iRow, 12].NumberValue = page.kong09;
+            sheet.Range[page.iRow, 13].NumberValue = page.kong10;
+            sheet.Range[page.iRow, 14].NumberValue = page.kong11;
+            sheet.Range[page.iRow, 15].NumberValue = page.kong12;
 
-            a.iRow++;
-            sheet.Range[a.iRow, 7].NumberValue = a.kb13;
-            sheet.Range[a.iRow, 8].NumberValue = a.kb14;
-            sheet.Range[a.iRow, 9].NumberValue = a.kb15;
-            sheet.Range[a.iRow, 10].NumberValue = a.kb16;
+            page.iRow++;
+            sheet.Range[page.iRow, 7].NumberValue = page.kb13;
+            sheet.Range[page.iRow, 8].NumberValue = page.kb14;
+            sheet.Range[page.iRow, 9].NumberValue = page.kb15;
+            sheet.Range[page.iRow, 10].NumberValue = page.kb16;
 
-            sheet.Range[a.iRow, 12].NumberValue = a.kong13;
-            sheet.Range[a.iRow, 13].NumberValue = a.kong14;
-            sheet.Range[a.iRow, 14].NumberValue = a.kong15;
-            sheet.Range[a.iRow, 15].NumberValue = a.kong16;
+            sheet.Range[page.iRow, 12].NumberValue = page.kong13;
+            sheet.Range[page.iRow, 13].NumberValue = page.kong14;
+            sheet.Range[page.iRow, 14].NumberValue = page.kong15;
+            sheet.Range[page.iRow, 15].NumberValue = page.kong16;
         }
         /// <summary>
-        /// Runs before each deposit row. Once a.cnt reaches skiprow, the current sheet is closed
+        /// Runs before each deposit row. Once page.cnt reaches skiprow, the current sheet is closed
         /// and a fresh one is opened. Taking the state by ref is what lets the reset counters reach
         /// the caller; a struct passed by value would be reset only in a copy.
         /// </summary>
-        private void CheckDepositPageBreak(DataRow row, ref DepositPageState a)
+        private void CheckDepositPageBreak(DataRow row, ref DepositPageState page)
         {
-            if (a.cnt >= skiprow)
+            if (page.cnt >= skiprow)
             {
                 // 카운트가 skiprow 에 이르면 페이지 새로 등록해서 처리 
-                add_Footer(a.sumcnt);
+                add_Footer(page.sumcnt);
                 // The comparison is exact and case-sensitive, so only the literal "PDF" triggers
                 // the export.
                 if (pdf__.Equals("PDF"))
                 {
-                    // This name still uses the old a.sumcnt, so the PDF carries the number of the
+                    // This name still uses the old page.sumcnt, so the PDF carries the number of the
                     // page being closed. For example, with Title "T", workid_ "W" and sumcnt 2,
                     // the file is T_W_2.PDF.
-                    a.newSheetname = Title + "_" + a.workid_ + "_" + a.sumcnt.ToString();
-                    string pdffn = FSMain.ExePath + "PDFDay\\" + a.newSheetname + ".PDF";
+                    page.newSheetname = Title + "_" + page.workid_ + "_" + page.sumcnt.ToString();
+                    string pdffn = FSMain.ExePath + "PDFDay\\" + page.newSheetname + ".PDF";
                     // The footer is added first so that the saved PDF includes it.
                     sheet_SaveToPdf(pdffn, cpdf4, true);
                 }
                 //페이지 분리 
-                a.cnt = 1;
-                a.sumcnt++;
+                page.cnt = 1;
+                page.sumcnt++;
                 // Row 4 is where data starts on the deposit sheet. The other reports restart at
                 // rows 5 and 6, so these values are not interchangeable.
-                a.iRow = 4;
+                page.iRow = 4;
                 // The name is rebuilt without workid_ after the increment, so the new sheet gets
                 // the next page number. The PDF name above is overwritten here.
-                a.newSheetname = Title + "_" + a.sumcnt.ToString();
-                addSheet_new(sheetname, a.newSheetname);
+                page.newSheetname = Title + "_" + page.sumcnt.ToString();
+                addSheet_new(sheetname, page.newSheetname);
                 // The new sheet needs its header cells filled again, because addSheet_new only
                 // provides the sheet.
-                WriteDepositHeader(ref a);
+                WriteDepositHeader(ref page);
             }
         }
         /// <summary>
         /// Fills the deposit page header with the deposit year and month from YE and MO (E2) and
         /// the report title (A2).
         /// </summary>
-        private void WriteDepositHeader(ref DepositPageState a)
+        private void WriteDepositHeader(ref DepositPageState page)
         {
             sheet.Range["E2"].Text = "입금년월: " + YE + "년 " + MO + "월";
 
-            sheet.Range["A2"].Text = a.title1;
+            sheet.Range["A2"].Text = page.title1;
         }
         /// <summary>
-        /// Writes the grand total on the current row. Only the paid amount a.silpay is summed here.
+        /// Writes the grand total on the current row. Only the paid amount page.silpay is summed here.
         /// </summary>
-        private void WriteDepositTotal(ref DepositPageState a)
+        private void WriteDepositTotal(ref DepositPageState page)
         {
-            sheet.Range[a.iRow, 1].Text = "[합  계]";
-            sheet.Range[a.iRow, 5].NumberValue = a.silpay;
+            sheet.Range[page.iRow, 1].Text = "[합  계]";
+            sheet.Range[page.iRow, 5].NumberValue = page.silpay;
         }
         /// <summary>
         /// Same page-break rule as the deposit report, but data restarts at row 5 on the new sheet.
         /// </summary>
-        private void CheckTitlePageBreak(DataRow row, ref WorkTitlePageState2 a)
+        private void CheckTitlePageBreak(DataRow row, ref WorkTitlePageState2 page)
         {
-            if (a.cnt >= skiprow)
+            if (page.cnt >= skiprow)
             {
                 // 카운트가 skiprow 에 이르면 페이지 새로 등록해서 처리 
-                add_Footer(a.sumcnt);
+                add_Footer(page.sumcnt);
                 if (pdf__.Equals("PDF"))
                 {
-                    a.newSheetname = Title + "_" + a.workid_ + "_" + a.sumcnt.ToString();
-                    string pdffn = FSMain.ExePath + "PDFDay\\" + a.newSheetname + ".PDF";
+                    page.newSheetname = Title + "_" + page.workid_ + "_" + page.sumcnt.ToString();
+                    string pdffn = FSMain.ExePath + "PDFDay\\" + page.newSheetname + ".PDF";
                     sheet_SaveToPdf(pdffn, cpdf4, true);
                 }
                 //페이지 분리 
-                a.cnt = 1;
-                a.sumcnt++;
+                page.cnt = 1;
+                page.sumcnt++;
                 // Row 5 is the first data row below this report's header.
-                a.iRow = 5;
-                a.newSheetname = Title + "_" + a.sumcnt.ToString();
-                addSheet_new(sheetname, a.newSheetname);
-                WriteTitleHeader(ref a);
+                page.iRow = 5;
+                page.newSheetname = Title + "_" + page.sumcnt.ToString();
+                addSheet_new(sheetname, page.newSheetname);
+                WriteTitleHeader(ref page);
             }
         }
-        private void WriteTitleHeader(ref WorkTitlePageState2 a)
+        private void WriteTitleHeader(ref WorkTitlePageState2 page)
         {
-            sheet.Range["A2"].Text = a.title1;
+            sheet.Range["A2"].Text = page.title1;
         }
         internal static void Noop()
         {
@@ -187,47 +187,47 @@ namespace JaltaVio.ExcelClass
         /// Same page-break rule again, with data restarting at row 6 because the leave register has
         /// a taller header.
         /// </summary>
-        private void CheckLeavePageBreak(DataRow row, ref LeavePageState a)
+        private void CheckLeavePageBreak(DataRow row, ref LeavePageState page)
         {
-            if (a.cnt >= skiprow)
+            if (page.cnt >= skiprow)
             {
                 // 카운트가 skiprow 에 이르면 페이지 새로 등록해서 처리 
-                add_Footer(a.sumcnt);
+                add_Footer(page.sumcnt);
                 if (pdf__.Equals("PDF"))
                 {
-                    a.newSheetname = Title + "_" + a.workid_ + "_" + a.sumcnt.ToString();
-                    string pdffn = FSMain.ExePath + "PDFDay\\" + a.newSheetname + ".PDF";
+                    page.newSheetname = Title + "_" + page.workid_ + "_" + page.sumcnt.ToString();
+                    string pdffn = FSMain.ExePath + "PDFDay\\" + page.newSheetname + ".PDF";
                     sheet_SaveToPdf(pdffn, cpdf4, true);
                 }
                 //페이지 분리 
-                a.cnt = 1;
-                a.sumcnt++;
+                page.cnt = 1;
+                page.sumcnt++;
                 // Row 6 is the first data row below the leave register header.
-                a.iRow = 6;
-                a.newSheetname = Title + "_" + a.sumcnt.ToString();
-                addSheet_new(sheetname, a.newSheetname);
-                WriteLeaveHeader(ref a);
+                page.iRow = 6;
+                page.newSheetname = Title + "_" + page.sumcnt.ToString();
+                addSheet_new(sheetname, page.newSheetname);
+                WriteLeaveHeader(ref page);
             }
         }
         /// <summary>
         /// Here workid_ holds the year. It goes into F3 and forms the register title in A1, so a
         /// change to workid_ alters both cells.
         /// </summary>
-        private void WriteLeaveHeader(ref LeavePageState a)
+        private void WriteLeaveHeader(ref LeavePageState page)
         {
-            sheet.Range["A2"].Text = a.title1;
+            sheet.Range["A2"].Text = page.title1;
 
-            sheet.Range["F3"].Text = a.workid_;
+            sheet.Range["F3"].Text = page.workid_;
 
-            sheet.Range["A1"].Text = a.workid_ + "년도 유급휴가 사용대장";
+            sheet.Range["A1"].Text = page.workid_ + "년도 유급휴가 사용대장";
         }
         /// <summary>
-        /// Writes the leave total row. Only a.tmisudang, in column 24, is totalled.
+        /// Writes the leave total row. Only page.tmisudang, in column 24, is totalled.
         /// </summary>
-        private void WriteLeaveTotal(ref LeavePageState a)
+        private void WriteLeaveTotal(ref LeavePageState page)
         {
-            sheet.Range[a.iRow, 1].Text = "[합    계]";
-            sheet.Range[a.iRow, 24].NumberValue = a.tmisudang;
+            sheet.Range[page.iRow, 1].Text = "[합    계]";
+            sheet.Range[page.iRow, 24].NumberValue = page.tmisudang;
         }
 
         #region "Struct"
