@@ -11,6 +11,7 @@ static class Boxes
     public static List<string> Catch(Action action)
     {
         var seen = new List<string>();
+        var loaded = typeof(Form).GetField("is_loaded", BindingFlags.NonPublic | BindingFlags.Instance);
         bool done = false;
         var closer = new Thread(() =>
         {
@@ -23,6 +24,7 @@ static class Boxes
                     var text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     f.Invoke(new Action(() =>
                     {
+                        if (!(bool)loaded.GetValue(f)) return; // OnLoad 가 끝나기 전이면 다음 차례에 닫는다
                         lock (seen) seen.Add(text != null ? (string)text.GetValue(f) : string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text)));
                         f.Close();
                     }));
